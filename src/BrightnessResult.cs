@@ -1,0 +1,38 @@
+using System.Linq;
+
+namespace VisionCommon
+{
+    public class BrightnessResult : BaseResult
+    {
+        public int Min { get; set; }
+        public int Max { get; set; }
+        public int Avg { get; set; }
+
+        public BrightnessResult()
+        {
+        }
+
+        public BrightnessResult(ImagePoint position, int min, int max, int avg)
+            : base(position, new Angle())
+        {
+            Min = min;
+            Max = max;
+            Avg = avg;
+        }
+
+        /// <summary>
+        /// Only the image position and brightness values are copied; the material position and
+        /// angle go back to their defaults.
+        /// </summary>
+        public BrightnessResult Clone()
+        {
+            return new BrightnessResult()
+            {
+                ImagePosition = this.ImagePosition.Clone() as ImagePoint,
+                Min = this.Min,
+                Max = this.Max,
+                Avg = this.Avg
+            };
+        }
+    }
+}

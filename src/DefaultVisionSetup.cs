@@ -1,0 +1,9 @@
+namespace VisionCommon
+{
+    public class DefaultVisionSetup : IVisionSetup
+    {
+        public void SaveBestPos(double pos)
+        {
+        }
+    }
+}

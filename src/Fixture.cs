@@ -1,0 +1,66 @@
+using System;
+
+namespace VisionCommon
+{
+    /// <summary>
+    /// Maps a trained region into the current image using the offset and rotation found by the
+    /// fixture pattern.
+    /// </summary>
+    public class Fixture
+    {
+        /// <summary>
+        /// The patternType argument is not read here.
+        /// </summary>
+        public static ROI GetFixtureROI(ePatternType patternType, ROI roi, FixtureResult fixtureResult, bool isCounerClockwise = true)
+        {
+            // First translates the region centre by the fixture offset, then rotates it about the
+            // fixture origin.
+            ImagePoint imgPointFinal = (roi.Center + fixtureResult.Offset) as ImagePoint;
+            Angle rotation;
+            // The counter-clockwise default rotates by the negated fixture angle; pass false to
+            // rotate by the angle as found.
+            if (isCounerClockwise)
+            {
+                rotation = -fixtureResult.Rotation;
+            }
+            else
+            {
+                rotation = fixtureResult.Rotation;
+            }
+
+            ImagePoint imgPoint = MathUtil.Rotate(imgPointFinal, rotation, fixtureResult.Origin) as ImagePoint;
+
+            Angle rot;
+            // With zero fixture rotation the result angle is reset to zero rather than keeping the
+            // region's own angle.
+            if (fixtureResult.Rotation.Degree == 0.0)
+            {
+                rot = Angle.CreateWithDegree(0.0);
+            }
+            else
+            {
+                // The region angle always adds the raw fixture rotation, whatever the direction
+                // flag.
+                rot = roi.Angle + fixtureResult.Rotation;
+            }
+
+            // Width and height are unchanged; only centre and angle move.
+            ROI roiRes = new ROI(imgPoint, roi.Width, roi.Height, rot, eRoiIdx.Roi0, eColor.Cyan);
+            return roiRes;
+        }
+
+        [Obsolete]
+        public static bool IsRotatableROI(ePatternType patternType)
+        {
+            switch (patternType)
+            {
+                case ePatternType.LineFinder:
+                case ePatternType.EdgeFinder:
+                case ePatternType.Caliper:
+                    return true;
+            }
+
+            return false;
+        }
+    }
+}
