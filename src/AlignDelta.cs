@@ -1,5 +1,3 @@
-using Aurora.MathFunc;
-using Aurora.Vision.Base;
 using System;
 
 namespace VisionCommon

@@ -1,5 +1,3 @@
-using Aurora.MathFunc;
-using Aurora.Vision.Base;
 using System.Collections.Generic;
 using System.Linq;
 using VisionCommon.Agent;

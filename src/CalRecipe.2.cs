@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Aurora.Api.Devices;
-using Aurora.Common;
-using Aurora.Math;
 using PropertyTools.DataAnnotations;
 
 namespace VisionCommon

@@ -6,9 +6,7 @@ using System.Reflection.Emit;
 using System.Security.Policy;
 using Aurora.Api;
 using Aurora.Api.DataType;
-using Aurora.Core;
 using PropertyTools.DataAnnotations;
-using PropertyTools.Wpf;
 
 namespace VisionCommon
 {

@@ -1,7 +1,6 @@
 using System;
 using Aurora.Api;
 using Aurora.Api.DataType;
-using static PropertyTools.Wpf.WatermarkTextBox;
 
 namespace VisionCommon
 {

@@ -1,5 +1,4 @@
 using Aurora.Api.DataType;
-using Aurora.Utils;
 using System;
 using System.Collections.Generic;
 

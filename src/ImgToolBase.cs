@@ -1,4 +1,3 @@
-using Aurora.Utils;
 
 namespace VisionCommon
 {

@@ -1,5 +1,4 @@
 using Aurora.Api.Devices;
-using Aurora.Core;
 
 namespace VisionCommon
 {

@@ -1,7 +1,5 @@
 using Aurora.Api;
-using Aurora.Api.Cameras;
 using Aurora.Api.DataType;
-using Hermes.CSharp.Csv;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

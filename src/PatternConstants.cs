@@ -1,7 +1,6 @@
 using Aurora;
 using Aurora.Api;
 using Aurora.Api.DataType;
-using Aurora.Utils;
 using System.IO;
 
 namespace VisionCommon

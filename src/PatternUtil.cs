@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Security.Policy;
-using Vision.VM;
 
 namespace VisionCommon
 {

@@ -1,5 +1,4 @@
 using Aurora.Api.DataType;
-using Aurora.Api.Nicon;
 using System;
 
 namespace VisionCommon

@@ -1,5 +1,4 @@
 using Aurora.Api;
-using Aurora.Common;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

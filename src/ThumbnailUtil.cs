@@ -1,4 +1,3 @@
-using Aurora.Api.Base;
 using Aurora.Api.DataType;
 
 namespace VisionCommon

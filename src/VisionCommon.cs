@@ -1,5 +1,348 @@
 namespace VisionCommon
 {
+    #region eAlignAlgorithm
+    public enum eAlignAlgorithm
+    {
+        None = 0,
+        Pattern,
+        Fixture,
+    }
+    #endregion
+
+    #region eAlignAxis
+    public enum eAlignAxis
+    {
+        XYT = 0,
+        XY,
+        T,
+    }
+    #endregion
+
+    #region eAlignId
+    /// <summary>
+    /// Counts from 0 so a value is the index of its align recipe; None is outside that range.
+    /// </summary>
+    public enum eAlignId
+    {
+        None = -1,
+        Align1 = 0,
+        Align2,
+        Align3,
+        Align4,
+        Align5,
+    }
+    #endregion
+
+    #region eAlignMode
+    public enum eAlignMode
+    {
+        Auto = 0,
+        Manual,
+    }
+    #endregion
+
+    #region eAttachInspFovType
+    public enum eAttachInspFovType
+    {
+        None = 0,
+        Single,
+        Multi,
+    }
+    #endregion
+
+    #region eAxis
+    public enum eAxis
+    {
+        X = 0,
+        Y,
+        Z,
+        T,
+    }
+    #endregion
+
+    #region eBoardPortPos
+    public enum eBoardPortPos
+    {
+        Port0 = 0,
+        Port1,
+        Port2,
+        Port3,
+    }
+    #endregion
+
+    #region eBoardSlotPos
+    public enum eBoardSlotPos
+    {
+        Slot0 = 0,
+        Slot1,
+        Slot2,
+        Slot3,
+    }
+    #endregion
+
+    #region eBoardType
+    public enum eBoardType
+    {
+        MIL_GIGE = 0,
+        MIL_USB3,
+        MIL_CXP,
+    }
+    #endregion
+
+    #region eCamId
+    /// <summary>
+    /// Member names are the camera device ids (see CamRecipe.GetCamIdFromDevId).
+    /// </summary>
+    public enum eCamId
+    {
+        None = -1,
+        CAM1 = 0,
+        CAM2,
+        CAM3,
+        CAM4,
+        CAM5,
+        CAM6,
+        CAM7,
+        CAM8,
+    }
+    #endregion
+
+    #region eCamModel
+    public enum eCamModel
+    {
+        None = 0,
+        Area,
+        Line,
+    }
+    #endregion
+
+    #region eColor
+    public enum eColor
+    {
+        Red = 0,
+        Green,
+        Blue,
+        Cyan,
+        Magenta,
+        Yellow,
+        White,
+        Black,
+    }
+    #endregion
+
+    #region eCoordSysType
+    /// <summary>
+    /// Quarter turns of the X axis (0..3), plus 4 when Y is flipped.
+    /// </summary>
+    public enum eCoordSysType
+    {
+        R0 = 0,
+        R90 = 1,
+        R180 = 2,
+        R270 = 3,
+        R0_FlipY = 4,
+        R90_FlipY = 5,
+        R180_FlipY = 6,
+        R270_FlipY = 7,
+    }
+    #endregion
+
+    #region eCoordUnit
+    public enum eCoordUnit
+    {
+        MM = 0,
+        UM = 1,
+    }
+    #endregion
+
+    #region eDirection
+    /// <summary>
+    /// Multiplied in as a sign.
+    /// </summary>
+    public enum eDirection
+    {
+        Plus = 1,
+        Minus = -1,
+    }
+    #endregion
+
+    #region eDisplayType
+    public enum eDisplayType
+    {
+        Main_1 = 0,
+        Main_2,
+        Main_3,
+        Main_4,
+        Main_5,
+        Setup,
+    }
+    #endregion
+
+    #region eFilteringType
+    public enum eFilteringType
+    {
+        None = 0,
+        Smooth,
+        Sharpen,
+        Median,
+    }
+    #endregion
+
+    #region eFixturePoints
+    public enum eFixturePoints
+    {
+        One = 1,
+        Two = 2,
+    }
+    #endregion
+
+    #region eFlipY
+    /// <summary>
+    /// Multiplied into Y as a sign.
+    /// </summary>
+    public enum eFlipY
+    {
+        False = 1,
+        True = -1,
+    }
+    #endregion
+
+    #region eForegroundColor
+    public enum eForegroundColor
+    {
+        Black = 0,
+        White,
+    }
+    #endregion
+
+    #region eFovCoordPos
+    public enum eFovCoordPos
+    {
+        None = -1,
+        LT = 0,
+        RT,
+        LB,
+        RB,
+    }
+    #endregion
+
+    #region eFovId
+    /// <summary>
+    /// Counts from 0 so a value is the index of its FOV recipe; None is outside that range.
+    /// </summary>
+    public enum eFovId
+    {
+        None = -1,
+        Fov1 = 0,
+        Fov2,
+        Fov3,
+        Fov4,
+    }
+    #endregion
+
+    #region eFovIdPair
+    public enum eFovIdPair
+    {
+        Fov1_2 = 0,
+        Fov1_3,
+        Fov1_4,
+        Fov2_3,
+        Fov2_4,
+        Fov3_4,
+    }
+    #endregion
+
+    #region eFovUiPos
+    /// <summary>
+    /// Row-major over 5 columns: the value is row * 5 + col.
+    /// </summary>
+    public enum eFovUiPos
+    {
+        None = -1,
+        RC_00 = 0, RC_01, RC_02, RC_03, RC_04,
+        RC_10, RC_11, RC_12, RC_13, RC_14,
+        RC_20, RC_21, RC_22, RC_23, RC_24,
+        RC_30, RC_31, RC_32, RC_33, RC_34,
+        RC_40, RC_41, RC_42, RC_43, RC_44,
+    }
+    #endregion
+
+    #region eFoundStatus
+    public enum eFoundStatus
+    {
+        NotFound = 0,
+        FoundOK,
+        ForceOK,
+    }
+    #endregion
+
+    #region eGraphicToClear
+    public enum eGraphicToClear
+    {
+        ALL = 0,
+        Measure,
+        Overlay,
+    }
+    #endregion
+
+    #region eImageFlip
+    public enum eImageFlip
+    {
+        None = 0,
+        Horizontal,
+        Vertical,
+        Both,
+    }
+    #endregion
+
+    #region eImageFormat
+    public enum eImageFormat
+    {
+        BMP = 0,
+        JPG,
+        PNG,
+    }
+    #endregion
+
+    #region eImageRotation
+    public enum eImageRotation
+    {
+        None = 0,
+        Rotate90,
+        Rotate180,
+        Rotate270,
+    }
+    #endregion
+
+    #region eLightId
+    public enum eLightId
+    {
+        None = -1,
+        Light1 = 0,
+        Light2,
+        Light3,
+        Light4,
+    }
+    #endregion
+
+    #region eLightRetryMode
+    public enum eLightRetryMode
+    {
+        Step_OneWay = 0,
+        Step_Swing,
+        Ratio_OneWay,
+        Ratio_Swing,
+    }
+    #endregion
+
+    #region eLineDirection
+    public enum eLineDirection
+    {
+        H = 0,
+        V,
+    }
+    #endregion
+
     #region eMilErrPrint
     public enum eMilErrPrint
     {

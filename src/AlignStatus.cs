@@ -1,0 +1,9 @@
+namespace VisionCommon.Agent
+{
+    public enum AlignStatus
+    {
+        None = 0,
+        OK,
+        NG,
+    }
+}

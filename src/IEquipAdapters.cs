@@ -1,0 +1,58 @@
+using Aurora.Api.Devices;
+using System.Collections.Generic;
+using System.Windows;
+
+namespace VisionCommon
+{
+    public interface IEquipMode
+    {
+        bool IsSimulMode();
+        bool IsDryrunOrTransferMode();
+        bool IsNotDryrunAndTransferMode();
+        bool IsDryrunMode();
+        bool IsTransferMode();
+    }
+
+    public interface IEquipTrigger
+    {
+        int SetTrigger(object param = null);
+        int SetSwTrigger(object param = null);
+        int SetHwTrigger(object param = null);
+        int TriggerOn();
+        int TriggerOff();
+        void TriggerOn(CamConfig camConfig);
+        void TriggerOff(CamConfig camConfig);
+    }
+
+    public interface IVisionSetup
+    {
+        void SaveBestPos(double pos);
+    }
+
+    public interface IVisionAlarm
+    {
+        int RegisterAlarm();
+        int SetAlarm(eVisionAlarmCode visionAlarmCode);
+        int SetAlarm(int equipAlarmCode);
+    }
+
+    public interface IMotion
+    {
+        int RelMove(Position delta);
+        int AbsMove(Position position);
+        int MovePosition(ePositionType positionType);
+        Position GetPosition();
+    }
+
+    public interface IPositionAdapter
+    {
+        Position GetPosition(ePositionType positionType);
+    }
+
+    public interface IMachinePattern
+    {
+        List<ePatternType> GetMachinePatternTypes();
+        IPatternFinder GetPattern(PatternInfo patternInfo);
+        Window GetWindow(PatternAgentBase patternAgent, PatternInfo patternInfo, object cameraDisplay, FovInfo fovInfo);
+    }
+}
