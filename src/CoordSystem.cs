@@ -148,13 +148,14 @@ namespace VisionCommon
         }
 
         /// <summary>
-        /// Mirroring X is the same as turning 180° and flipping Y; T and Z are unchanged.
+        /// Mirroring X is the same as turning 180° and flipping Y; T and Z are unchanged. The
+        /// turn is kept below 360°, so 180° gives 0° and ToCoordSysType stays within 0..7.
         /// </summary>
         public static CoordSystem XFlip(CoordSystem coordSystem)
         {
             return new CoordSystem
             {
-                RotationX = Angle.CreateWithDegree(coordSystem.RotationX.Degree + 180.0),       
+                RotationX = Angle.CreateWithDegree((coordSystem.RotationX.Degree + 180.0) % 360.0),       
                 FlipY = (eFlipY)((int)coordSystem.FlipY * -1),
                 DirectionT = coordSystem.DirectionT,
                 DirectionZ = coordSystem.DirectionZ                              
