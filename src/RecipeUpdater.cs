@@ -169,7 +169,7 @@ namespace VisionCommon
 
         private static int Downgrade(JToken machineRecipeOriginal, double machineRecipeVersion, double swVersion, List<Updater> updaters)
         {
-            for (double version = machineRecipeVersion; swVersion < version; version -= 0.1)
+            for (double version = machineRecipeVersion; swVersion < version; version = Math.Round(version - 0.1, 1))
             {
                 double next = version - 0.1;
                 foreach (Updater updater in updaters)
