@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace VisionCommon
@@ -68,10 +69,22 @@ namespace VisionCommon
         {
             List<Updater> updaters = new List<Updater>();
             Type type = typeof(Updater);
-            var asmTypes = Assembly.GetExecutingAssembly().GetTypes();
+            Type[] asmTypes;
+            try
+            {
+                asmTypes = Assembly.GetExecutingAssembly().GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                // On a runtime without WPF the UI types cannot load; the updaters are among the
+                // types that can.
+                asmTypes = e.Types.Where(t => t != null).ToArray();
+            }
             foreach (Type t in asmTypes)
             {
-                if (type.IsAssignableFrom(t))
+                // IsSubclassOf, unlike IsAssignableFrom, does not load the fields of the types
+                // that hold WPF controls.
+                if (t.IsSubclassOf(type))
                 {
                     var constructorInfo = t.GetConstructor(new Type[] { });
                     if (constructorInfo != null)

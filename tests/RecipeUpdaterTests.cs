@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
-using System.Reflection.Emit;
 using Aurora;
 using Aurora.Api;
 using Newtonsoft.Json.Linq;
@@ -11,29 +9,6 @@ namespace VisionCommon.Tests
 {
     public class RecipeUpdaterTests
     {
-        /// <summary>
-        /// RecipeUpdater finds its updaters with Assembly.GetTypes() and IsAssignableFrom over every
-        /// type of the library. Under Mono (no WPF) that throws, as four WPF types that some UI
-        /// helpers derive from or hold cannot be resolved. Here they are given, empty, in WPF
-        /// assemblies made in memory, so the scan can run; no WPF code is run.
-        /// </summary>
-        static RecipeUpdaterTests()
-        {
-            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
-            {
-                var name = new AssemblyName(e.Name);
-                string[] types = name.Name == "PresentationFramework" ? new[] { "Data.IValueConverter", "Controls.UserControl", "Controls.Button" }
-                    : name.Name == "PresentationCore" ? new[] { "Media.SolidColorBrush" } : null;
-                if (types == null)
-                    return null;
-                var asm = AppDomain.CurrentDomain.DefineDynamicAssembly(name, AssemblyBuilderAccess.Run);
-                var mod = asm.DefineDynamicModule(name.Name);
-                foreach (var t in types)
-                    mod.DefineType("System.Windows." + t, t.Contains(".I") ? TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract : TypeAttributes.Public).CreateType();
-                return asm;
-            };
-        }
-
         /// <summary>
         /// Saves a one-unit recipe through the host's store (recipe mode: recipe `name`; model
         /// mode: model `name`), then gives the file the version and key names of an older
