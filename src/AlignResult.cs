@@ -36,7 +36,8 @@ namespace VisionCommon
         public AlignResult Clone()
         {
             // Delta is deep-copied, but PatternResults copies only the dictionary: its
-            // PatternResult values are shared with the source.
+            // PatternResult values are shared with the source. FovInfo is not comparable, so the
+            // entries are ordered by its unit, subsystem and FOV ids.
             AlignResult cloneAlignResult = new AlignResult()
             {
                 DisplayType = DisplayType,
@@ -45,7 +46,7 @@ namespace VisionCommon
                 AlignCnt = AlignCnt,
                 Status = Status,
                 Delta = Delta.Clone() as AlignDelta,
-                PatternResults = PatternResults.OrderBy(item => item.Key).ToDictionary(x => x.Key, x => x.Value),
+                PatternResults = PatternResults.OrderBy(item => (item.Key.UnitId, item.Key.SubSysId, item.Key.FovId)).ToDictionary(x => x.Key, x => x.Value),
             };
 
             return cloneAlignResult;
