@@ -110,15 +110,13 @@ namespace VisionCommon
         public int RotationX { get; set; }
         public eFlipY FlipY { get; set; } = eFlipY.False;
         public eDirection DirectionT { get; set; } = eDirection.Plus;
-        /// <summary>
-        /// DirectionT is not copied, so a clone resets it to Plus.
-        /// </summary>
         public object Clone()
         {
             return new SetupDirection()
             {
                 RotationX = RotationX,
                 FlipY = FlipY,
+                DirectionT = DirectionT,
             };
         }
 

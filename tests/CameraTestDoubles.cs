@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows;
+using Aurora.Api;
+using Aurora.Api.DataType;
+
+namespace VisionCommon.Tests
+{
+    /// <summary>
+    /// The caller's parts for the camera and equipment tests: a camera driver, a display and an
+    /// image-processing environment, each answering from its input.
+    /// </summary>
+    public class TestCamera : CameraBase
+    {
+        private double _exposure;
+
+        public TestCamera(string deviceId, CamConfig camConfig) : base(deviceId)
+        {
+            LOG = new Logger(deviceId);
+            CamConfig = camConfig;
+        }
+
+        public void Check() => CheckImageBufferRotationChanged();
+        public void SetFlying(object[] images, int idx) { _ProcImages = images; _FlyingIdx = idx; _IsFlyingRunning = images != null; }
+
+        public override bool IsConnected() => true;
+        public override object CloneImageBuffer() => null;
+        public override ICameraDisplay GetDisplay() => null;
+        public override void SetDisplay(ICameraDisplay cameraDisplay) { }
+        public override object GetImageFromDisplay(ICameraDisplay cameraDisplay) => null;
+        public override int GetGain() => 0;
+        public override int SetGain(int gain) => 0;
+        public override double GetExposure() => _exposure;
+        public override double GetMinExposure() => 0;
+        public override double GetMaxExposure() => 1000;
+        public override int SetExposure(double exposureTime_ms) { _exposure = exposureTime_ms; return 0; }
+        public override int ResetFlipAndRotation(FlipAndRotation flipAndRotation) { CamConfig.FlipAndRotation = flipAndRotation; return 0; }
+        public override ImageSize GetImageSize() => CamConfig.ImageSize;
+        public override int GetGrabImageFromBuffer(ICameraDisplay cameraDisplay, ref object image) => GrabSync(cameraDisplay, ref image);
+        public override int GrabSync(ICameraDisplay cameraDisplay, ref object image) { image = DeviceId; return 0; }
+        public override void StartLive(ICameraDisplay cameraDisplay) => LiveOn();
+        public override void StopLive() => LiveOff();
+        public override int VerifyChildImage(ICameraDisplay cameraDisplay, ref object image) => 0;
+        public override int StartFlying(FovInfo fovInfo, object param = null) => 0;
+        public override int StopFlying(object param = null) => 0;
+    }
+
+    public class TestDisplay : ICameraDisplay
+    {
+        public List<string> Calls { get; } = new List<string>();
+        public object Image { get; private set; }
+
+        public FovInfo GetDisplayFovInfo() => null;
+        public int FitImage(ImageSize imageSize) { Calls.Add($"Fit {imageSize.Width}x{imageSize.Height}"); return 0; }
+        public int ClearMeasureGraphics(eGraphicToClear graphicToClear) { Calls.Add($"Clear {graphicToClear}"); return 0; }
+        public int SetImage(object image) { Image = image; Calls.Add("Set"); return 0; }
+        public int AddCross(Cross cross, eColor color) => 0;
+        public int AddTextList(eColor color, ImagePoint position, List<string> textList) => 0;
+    }
+
+    /// <summary>
+    /// An "image" is the file's text; a crop appends the ROI. A 90/270 rotation makes the height the
+    /// longer side; a flip or rotation other than None counts as enabled.
+    /// </summary>
+    public class TestIpEnvironment : IIpEnvironment
+    {
+        public object LoadImage(string filePath, CamConfig camConfig) => File.ReadAllText(filePath);
+        public object CropImage(object image, ROI r) => $"{image}|{r.CenterX},{r.CenterY} {r.Width}x{r.Height}";
+        public bool IsFlipEnabled(CamConfig c) => c.FlipAndRotation.ImageFlip != eImageFlip.None;
+        public bool IsRotationEnabled(CamConfig c) => c.FlipAndRotation.ImageRotation != eImageRotation.None;
+        public bool IsHeightLongerThanWidth(CamConfig c) =>
+            c.FlipAndRotation.ImageRotation == eImageRotation.Rotate90 || c.FlipAndRotation.ImageRotation == eImageRotation.Rotate270;
+
+        public void ClearImage(object image) => throw new NotSupportedException();
+        public int FreeImage(object image) => throw new NotSupportedException();
+        public int SaveImage(string filePath, object image) => throw new NotSupportedException();
+        public object LoadImage(string filePath) => throw new NotSupportedException();
+        public ImageSize GetImageSize(object image) => throw new NotSupportedException();
+        public ImagePoint GetImageCenter(object image) => throw new NotSupportedException();
+        public bool ImageSizeEquals(ImageSize a, ImageSize b) => throw new NotSupportedException();
+        public int GetSharpnessWithCropRoi(object image, Rect cropRoi) => throw new NotSupportedException();
+        public int GetSharpnessWithCropRoi(object image, ROI cropRoi) => throw new NotSupportedException();
+        public int SaveScreenShot(string filePath, List<FovInfo> fovInfos, eDisplayType displayType, object image = null) => throw new NotSupportedException();
+    }
+
+    public static class StaticState
+    {
+        /// <summary>
+        /// Sets a private static field of a library type, to start a test from a clean registry.
+        /// </summary>
+        public static void Set(Type type, string field, object value) =>
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+    }
+}
