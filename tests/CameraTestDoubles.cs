@@ -87,6 +87,16 @@ namespace VisionCommon.Tests
 
     public static class StaticState
     {
+        public static string CaptureConsole(Action action)
+        {
+            var original = Console.Out;
+            var writer = new StringWriter();
+            Console.SetOut(writer);
+            try { action(); }
+            finally { Console.SetOut(original); }
+            return writer.ToString();
+        }
+
         /// <summary>
         /// Sets a private static field of a library type, to start a test from a clean registry.
         /// </summary>
