@@ -28,22 +28,22 @@ namespace VisionCommon.Tests
         public override bool IsConnected() => true;
         public override object CloneImageBuffer() => null;
         public override ICameraDisplay GetDisplay() => null;
-        public override void SetDisplay(ICameraDisplay cameraDisplay) { }
-        public override object GetImageFromDisplay(ICameraDisplay cameraDisplay) => null;
+        public override void SetDisplay(ICameraDisplay d) { }
+        public override object GetImageFromDisplay(ICameraDisplay d) => null;
         public override int GetGain() => 0;
-        public override int SetGain(int gain) => 0;
+        public override int SetGain(int g) => 0;
         public override double GetExposure() => _exposure;
         public override double GetMinExposure() => 0;
         public override double GetMaxExposure() => 1000;
-        public override int SetExposure(double exposureTime_ms) { _exposure = exposureTime_ms; return 0; }
-        public override int ResetFlipAndRotation(FlipAndRotation flipAndRotation) { CamConfig.FlipAndRotation = flipAndRotation; return 0; }
+        public override int SetExposure(double ms) { _exposure = ms; return 0; }
+        public override int ResetFlipAndRotation(FlipAndRotation f) { CamConfig.FlipAndRotation = f; return 0; }
         public override ImageSize GetImageSize() => CamConfig.ImageSize;
-        public override int GetGrabImageFromBuffer(ICameraDisplay cameraDisplay, ref object image) => GrabSync(cameraDisplay, ref image);
-        public override int GrabSync(ICameraDisplay cameraDisplay, ref object image) { image = DeviceId; return 0; }
-        public override void StartLive(ICameraDisplay cameraDisplay) => LiveOn();
+        public override int GetGrabImageFromBuffer(ICameraDisplay d, ref object i) => GrabSync(d, ref i);
+        public override int GrabSync(ICameraDisplay d, ref object i) { i = DeviceId; return 0; }
+        public override void StartLive(ICameraDisplay d) => LiveOn();
         public override void StopLive() => LiveOff();
-        public override int VerifyChildImage(ICameraDisplay cameraDisplay, ref object image) => 0;
-        public override int StartFlying(FovInfo fovInfo, object param = null) => 0;
+        public override int VerifyChildImage(ICameraDisplay d, ref object i) => 0;
+        public override int StartFlying(FovInfo f, object param = null) => 0;
         public override int StopFlying(object param = null) => 0;
     }
 
@@ -73,16 +73,16 @@ namespace VisionCommon.Tests
         public bool IsHeightLongerThanWidth(CamConfig c) =>
             c.FlipAndRotation.ImageRotation == eImageRotation.Rotate90 || c.FlipAndRotation.ImageRotation == eImageRotation.Rotate270;
 
-        public void ClearImage(object image) => throw new NotSupportedException();
-        public int FreeImage(object image) => throw new NotSupportedException();
-        public int SaveImage(string filePath, object image) => throw new NotSupportedException();
-        public object LoadImage(string filePath) => throw new NotSupportedException();
-        public ImageSize GetImageSize(object image) => throw new NotSupportedException();
-        public ImagePoint GetImageCenter(object image) => throw new NotSupportedException();
+        public void ClearImage(object i) => throw new NotSupportedException();
+        public int FreeImage(object i) => throw new NotSupportedException();
+        public int SaveImage(string path, object i) => throw new NotSupportedException();
+        public object LoadImage(string path) => throw new NotSupportedException();
+        public ImageSize GetImageSize(object i) => throw new NotSupportedException();
+        public ImagePoint GetImageCenter(object i) => throw new NotSupportedException();
         public bool ImageSizeEquals(ImageSize a, ImageSize b) => throw new NotSupportedException();
-        public int GetSharpnessWithCropRoi(object image, Rect cropRoi) => throw new NotSupportedException();
-        public int GetSharpnessWithCropRoi(object image, ROI cropRoi) => throw new NotSupportedException();
-        public int SaveScreenShot(string filePath, List<FovInfo> fovInfos, eDisplayType displayType, object image = null) => throw new NotSupportedException();
+        public int GetSharpnessWithCropRoi(object i, Rect r) => throw new NotSupportedException();
+        public int GetSharpnessWithCropRoi(object i, ROI r) => throw new NotSupportedException();
+        public int SaveScreenShot(string path, List<FovInfo> f, eDisplayType t, object i = null) => throw new NotSupportedException();
     }
 
     public static class StaticState

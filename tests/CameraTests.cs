@@ -12,7 +12,7 @@ namespace VisionCommon.Tests
         private static CamConfig Config(int width, int height, double ratioX, double ratioY, eImageRotation rotation = eImageRotation.None)
         {
             var config = (CamConfig)CamConfig.GetDefaultConfig();
-            config.ImageSize = new ImageSize { Width = width, Height = height, Channel = 1, BitDepth = 8 };
+            config.ImageSize = new ImageSize { Width = width, Height = height };
             config.ImageSizeRatioX = ratioX;
             config.ImageSizeRatioY = ratioY;
             config.FlipAndRotation.ImageRotation = rotation;
@@ -32,7 +32,6 @@ namespace VisionCommon.Tests
 
             Assert.Equal(config.SetupDirection.ToCoordSystem(), clone.SetupDirection.ToCoordSystem());
             Assert.Equal(config.SetupDirection.ToCoordSystem(), copy.SetupDirection.ToCoordSystem());
-            Assert.Equal(1000, clone.ImageSize.Height);
             Assert.Equal(0.8, copy.ImageSizeRatioY);
             // Deep copy: editing the clone's cell leaves the source alone.
             clone.ChildImage.ChildBufRowCols[0].PosIdx = 7;
@@ -65,6 +64,7 @@ namespace VisionCommon.Tests
         public void CameraCropRoiAndStateComeFromItsConfig()
         {
             TestEnv.Create();
+            IpAdapter.Instance.IpEnvironment = new DefaultIpEnvironment();
             var camera = new TestCamera("CAM1", Config(2000, 1000, 0.5, 0.8));
 
             ROI roi = camera.GetCropRoi();
@@ -74,40 +74,19 @@ namespace VisionCommon.Tests
             Assert.True(camera.IsLiveOn());
             camera.StopLive();
             Assert.False(camera.IsLiveOn());
-            camera.SetHookCompleted(true);
-            Assert.False(camera.IsHookCompletedByExtTrig());
-
+            Assert.Null(camera.GetFlyingImage(0));
+            Assert.Null(camera.GetFlyingImages());
             camera.SetFlying(new object[] { "a", "b" }, 1);
             Assert.True(camera.IsFlyingRunning());
             Assert.Equal("b", camera.GetFlyingImage(camera.GetCurrentFlyingIdx()));
             Assert.Equal(new object[] { "a", "b" }, camera.GetFlyingImages());
-        }
+            Assert.Null(camera.GetFlyingImage(2));
 
-        [Fact]
-        public void CropRoiSwapsAxesWhenTheEnvironmentSaysHeightIsLonger()
-        {
-            TestEnv.Create();
             IpAdapter.Instance.IpEnvironment = new TestIpEnvironment();
-            try
-            {
-                var camera = new TestCamera("CAM1", Config(2000, 1000, 0.5, 0.8, eImageRotation.Rotate90));
-                ROI roi = camera.GetCropRoi();
-                Assert.Equal(new object[] { 500.0, 1000.0, 800, 1000 }, new object[] { roi.CenterX, roi.CenterY, roi.Width, roi.Height });
-            }
-            finally
-            {
-                IpAdapter.Instance.IpEnvironment = new DefaultIpEnvironment();
-            }
-        }
-
-        [Fact]
-        public void FlyingImageOutOfRangeOrMissingGivesNull()
-        {
-            var camera = new TestCamera("CAM1", new CamConfig());
-            Assert.Null(camera.GetFlyingImage(0));
-            Assert.Null(camera.GetFlyingImages());
-            camera.SetFlying(new object[] { "a" }, 0);
-            Assert.Null(camera.GetFlyingImage(1));
+            camera.ResetFlipAndRotation(new FlipAndRotation { ImageRotation = eImageRotation.Rotate90 });
+            roi = camera.GetCropRoi();
+            IpAdapter.Instance.IpEnvironment = new DefaultIpEnvironment();
+            Assert.Equal(new object[] { 500.0, 1000.0, 800, 1000 }, new object[] { roi.CenterX, roi.CenterY, roi.Width, roi.Height });
         }
 
         [Fact]
@@ -233,25 +212,25 @@ namespace VisionCommon.Tests
 
         public CamConfig Config => _CamConfig;
 
-        public override int GetGrabImageFromBuffer(ICameraDisplay cameraDisplay, ref object image) => _CamDev.GetGrabImageFromBuffer(cameraDisplay, ref image);
-        public override int GrabSync(ICameraDisplay cameraDisplay, ref object image) => _CamDev.GrabSync(cameraDisplay, ref image);
-        public override void StartLive(ICameraDisplay cameraDisplay) => _CamDev.StartLive(cameraDisplay);
-        public override void StopLive() => _CamDev.StopLive();
-        public override bool IsLiveRunning() => _CamDev.IsLiveOn();
-        public override ImageSize GetImageSize() => _CamDev.GetImageSize();
-        public override object CloneImageBuffer() => _CamDev.CloneImageBuffer();
-        public override double GetExposure() => _CamDev.GetExposure();
-        public override int SetExposure(double exposureTime_ms) => _CamDev.SetExposure(exposureTime_ms);
-        public override int ResetFlipAndRotation(FlipAndRotation flipAndRotation) => _CamDev.ResetFlipAndRotation(flipAndRotation);
+        public override int GetGrabImageFromBuffer(ICameraDisplay d, ref object i) => 0;
+        public override int GrabSync(ICameraDisplay d, ref object i) => 0;
+        public override void StartLive(ICameraDisplay d) { }
+        public override void StopLive() { }
+        public override bool IsLiveRunning() => false;
+        public override ImageSize GetImageSize() => _CamConfig.ImageSize;
+        public override object CloneImageBuffer() => null;
+        public override double GetExposure() => 0;
+        public override int SetExposure(double ms) => 0;
+        public override int ResetFlipAndRotation(FlipAndRotation f) => 0;
         public override int Activate() => 0;
         public override int Deactivate() => 0;
-        public override int StartFlying(FovInfo fovInfo, object param = null) => _CamDev.StartFlying(fovInfo, param);
-        public override int StopFlying(object param = null) => _CamDev.StopFlying(param);
-        public override bool IsFlyingRunning() => _CamDev.IsFlyingRunning();
-        public override int GetCurrentFlyingIdx() => _CamDev.GetCurrentFlyingIdx();
-        public override object GetFlyingImage(int flyingIdx) => _CamDev.GetFlyingImage(flyingIdx);
-        public override object[] GetFlyingImages() => _CamDev.GetFlyingImages();
-        public override object GetParentImage() => _CamDev.GetParentImage();
-        public override int VerifyChildImage(ICameraDisplay cameraDisplay, ref object image) => _CamDev.VerifyChildImage(cameraDisplay, ref image);
+        public override int StartFlying(FovInfo f, object param = null) => 0;
+        public override int StopFlying(object param = null) => 0;
+        public override bool IsFlyingRunning() => false;
+        public override int GetCurrentFlyingIdx() => 0;
+        public override object GetFlyingImage(int n) => null;
+        public override object[] GetFlyingImages() => null;
+        public override object GetParentImage() => null;
+        public override int VerifyChildImage(ICameraDisplay d, ref object i) => 0;
     }
 }

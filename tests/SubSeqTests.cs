@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -110,12 +111,61 @@ namespace VisionCommon.Tests
             Assert.Equal(0, otherCalls);
         }
 
+        [Fact]
+        public void PatternLookUpFindsTheAgentPatternAndTakesTheStepName()
+        {
+            var env = TestEnv.Create();
+            env.RecipeManager[VisionKeys.VisionRecipeKey] = TestEnv.BuildRecipe(VisionRecipeManager.CreateVisionRecipeDef(), 1);
+            var fov = VisionRecipeManager.GetFovInfos()[0];
+            string fovName = VisionRecipeManager.GetFovRecipe(fov).FovName;
+            var pattern = new PatternInfo { PatternIndex = new PatternIndex(fov, fovName, 3), PatternName = "stored" };
+            PatternAgentManager.Clear();
+            PatternAgentManager.SetAgent(fov, new TestPatternAgent(fov, pattern));
+            try
+            {
+                var found = new TestSubSeq().Pattern(fov, new ProcPatternInfo { PatternId = 3, PatternName = "Fov1_Align1_Proc1" });
+                Assert.Same(pattern, found);
+                Assert.Equal("Fov1_Align1_Proc1", found.PatternName);
+                Assert.Throws<NullReferenceException>(() => new TestSubSeq().Pattern(fov, new ProcPatternInfo { PatternId = 4 }));
+            }
+            finally
+            {
+                PatternAgentManager.Clear();
+            }
+        }
+
         private class TestSubSeq : SubSeqBase
         {
             public override SequenceBuilder Builder(string seqName) => new SequenceBuilder(seqName);
+            public PatternInfo Pattern(FovInfo fov, ProcPatternInfo proc) => GetPatternInfo(null, fov, proc);
             public bool IsStepMode(eLightRetryMode mode) => IsLightRetryStepMode(mode);
             public double Step(int count, double current, LightRetryParams p) => GetLightRetryValueStepMode(count, current, p);
             public double Ratio(int count, double current, double origin, LightRetryParams p) => GetLightRetryValueRatioMode(count, current, origin, p);
+        }
+
+        private class TestPatternAgent : PatternAgentBase
+        {
+            private readonly Dictionary<PatternInfo, IPatternFinder> _map = new Dictionary<PatternInfo, IPatternFinder>();
+            public TestPatternAgent(FovInfo fovInfo, PatternInfo pattern) : base(fovInfo) { _map[pattern] = null; }
+
+            public override Dictionary<PatternInfo, IPatternFinder> GetPatterns() => _map;
+            public override List<PatternInfo> GetMainPatterns(SubSysInfo s, eFovId id) => null;
+            public override List<PatternInfo> GetMainPatterns(FovInfo f) => null;
+            public override PatternInfo GetPatternInfo(FovInfo f, int id) => null;
+            public override string GetPatternInfoPath() => null;
+            public override int LoadPatterns() => 0;
+            public override int CopyPattern(PatternIndex a, PatternIndex b) => 0;
+            public override PatternResult FindPattern(PatternInfo p, object i, ICameraDisplay d, FixtureResult x) => null;
+            public override void Draw(PatternInfo p, PatternResult r, ICameraDisplay d, bool isFixture = false) { }
+            public override PatternResult FindPattern(PatternInfo p, object i, ROI findRoi = null) => null;
+            public override PatternResult FindPatternBlock(PatternInfo p, object i, ROI findRoi = null) => null;
+            public override IPatternFinder CreatePattern(PatternInfo p) => null;
+            public override List<PatternInfo> GetPatternInfoListFromFiles(string path) => null;
+            public override int GetMilSystemId(eCamId c) => 0;
+            public override int GetFindNumber(PatternInfo p) => 0;
+            public override object GetTool(PatternInfo p) => null;
+            public override bool IsTrainPattern(PatternInfo p) => false;
+            public override bool IsDeletable(PatternInfo p, int n) => false;
         }
 
         private class TestImgTool : ImgToolBase
