@@ -36,13 +36,14 @@ namespace VisionCommon
 
         protected void UpdateRecipe()
         {
-            // If the FOV is no longer in the recipe, this becomes null. Every later update then
-            // passes null in, and the previous device and config are left unchanged.
-            _FovInfo = VisionRecipeManager.GetFovInfo(_FovInfo);
-            if (_FovInfo == null)
+            // If the FOV is no longer in the recipe, the previous device and config are left
+            // unchanged until it comes back.
+            var fovInfo = VisionRecipeManager.GetFovInfo(_FovInfo);
+            if (fovInfo == null)
             {
                 return;
             }
+            _FovInfo = fovInfo;
             var camRecipe = VisionRecipeManager.GetCamRecipe(_FovInfo);
             // Device and config are looked up by the camera id's string form. The as-casts give
             // null when the id is unknown or of another type.

@@ -132,6 +132,16 @@ namespace VisionCommon.Tests
             env.EventPublisher.Publish(new EventMessage("Recipe", "AURORA_SYS_RECIPE_ITEM_CHANGED", VisionKeys.VisionRecipeKey));
             Assert.Same(camera2, agent.GetDevice());
             Assert.Same(config2, agent.Config);
+
+            // A FOV that leaves the recipe and comes back is bound again.
+            var fovRecipes = recipe.UnitRecipes[0].SubSysRecipes[0].FovRecipes;
+            var fovRecipe = fovRecipes[0];
+            fovRecipes.Remove(fovRecipe);
+            env.EventPublisher.Publish(new EventMessage("Recipe", "AURORA_SYS_RECIPE_ITEM_CHANGED", VisionKeys.VisionRecipeKey));
+            fovRecipe.CamRecipe.CamId = eCamId.CAM1;
+            fovRecipes.Add(fovRecipe);
+            env.EventPublisher.Publish(new EventMessage("Recipe", "AURORA_SYS_RECIPE_ITEM_CHANGED", VisionKeys.VisionRecipeKey));
+            Assert.Same(camera1, agent.GetDevice());
         }
 
         [Fact]
