@@ -1,6 +1,5 @@
 using Aurora.Api.Devices;
 using System.Collections.Generic;
-using System.Windows;
 
 namespace VisionCommon
 {
@@ -49,10 +48,13 @@ namespace VisionCommon
         Position GetPosition(ePositionType positionType);
     }
 
+    /// <summary>
+    /// The implementers' GetWindow is left out: nothing in the library calls it, and it returns a
+    /// WPF Window.
+    /// </summary>
     public interface IMachinePattern
     {
         List<ePatternType> GetMachinePatternTypes();
         IPatternFinder GetPattern(PatternInfo patternInfo);
-        Window GetWindow(PatternAgentBase patternAgent, PatternInfo patternInfo, object cameraDisplay, FovInfo fovInfo);
     }
 }

@@ -10,29 +10,28 @@ namespace VisionCommon.Tests
 {
     public class EquipAdapterTests
     {
-        // EquipAdapter.Instance builds a DefaultMachinePatternManager, whose IMachinePattern
-        // returns a WPF Window: it cannot be loaded under Mono, so the managers it wires are built
-        // here as its getter builds them.
         [Fact]
-        public void DefaultManagersCoverEveryRecipeFovAndSubsystem()
+        public void InstanceWiresDefaultsForEveryRecipeFovAndSubsystem()
         {
             var env = TestEnv.Create();
             env.RecipeManager[VisionKeys.VisionRecipeKey] = TestEnv.BuildRecipe(VisionRecipeManager.CreateVisionRecipeDef(), 2);
+            typeof(EquipAdapter).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
-            var fovMotions = new DefaultFovMotionManager();
-            var subSysMotions = new DefaultSubSysMotionManager();
-            var positions = new DefaultFovIPositionAdapterManager();
-            var seqManager = (MachineSeqManager)Activator.CreateInstance(
-                typeof(MachineSeqManager).Assembly.GetType("VisionCommon.DefaultMachineSeqManager"), true);
+            var adapter = EquipAdapter.Instance;
 
+            Assert.Same(adapter, EquipAdapter.Instance);
+            Assert.True(adapter.EquipMode.IsSimulMode());
+            Assert.Equal(0, adapter.EquipTrigger.SetTrigger());
+            Assert.Equal(0, adapter.VisionAlarm.SetAlarm(eVisionAlarmCode.CAMERA_GRAB_ERROR));
+            Assert.Empty(adapter.MachinePatternManager.GetMachinePatternTypes());
             foreach (var fov in VisionRecipeManager.GetFovInfos())
             {
-                Assert.IsType<DefaultMotion>(fovMotions.GetMotion(fov));
-                Assert.IsType<DefaultPositionAdapter>(positions.GetAdapter(fov));
+                Assert.IsType<DefaultMotion>(adapter.TeachingMotionManager.GetMotion(fov));
+                Assert.IsType<DefaultPositionAdapter>(adapter.PositionManager.GetAdapter(fov));
             }
             var subSys = VisionRecipeManager.GetSubSysInfos()[0];
-            Assert.Equal(0, subSysMotions.AbsMove(subSys, new Position { X = 1 }));
-            var seqAdapter = seqManager.GetAdapter(subSys);
+            Assert.Equal(0, adapter.AlignMotionManager.AbsMove(subSys, new Position { X = 1 }));
+            var seqAdapter = adapter.MachineSeqManager.GetAdapter(subSys);
             Assert.Equal("DefaultSeqAdapter", seqAdapter.GetType().Name);
             DoAction fallback = new DefaultActionNode().ActionNode;
             Assert.Same(fallback, seqAdapter.GetActionNode("Grab", fallback));
