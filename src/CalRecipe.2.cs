@@ -185,7 +185,7 @@ namespace VisionCommon
                 MaxStepCnt_2 = this.MaxStepCnt_2,
                 Axis = this.Axis,
                 Direction = this.Direction,
-                SharpnessRoi = this.SharpnessRoi,
+                SharpnessRoi = this.SharpnessRoi.Clone() as ROI,
             };
         }
 
@@ -202,8 +202,7 @@ namespace VisionCommon
             target.MaxStepCnt_2 = this.MaxStepCnt_2;
             target.Axis = this.Axis;
             target.Direction = this.Direction;
-            // This shares the ROI reference with the source, just as Clone does.
-            target.SharpnessRoi = this.SharpnessRoi;
+            target.SharpnessRoi = this.SharpnessRoi.Clone() as ROI;
         }
     }
 

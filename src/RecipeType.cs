@@ -139,7 +139,7 @@ namespace VisionCommon
     }
 
     /// <summary>
-    /// Per-alignment settings. All sub-objects except AlignThetaOrigin are cloned on copy.
+    /// Per-alignment settings. All sub-objects are cloned on copy.
     /// </summary>
     public class AlignRecipe : ICloneCopy<AlignRecipe>, ICloneable
     {
@@ -185,9 +185,7 @@ namespace VisionCommon
         {
             target.AlignId = this.AlignId;
             target.AlignName = this.AlignName;
-            // AlignThetaOrigin is assigned by reference, not cloned, so the source and the copy
-            // share one instance.
-            target.AlignThetaOrigin = this.AlignThetaOrigin;
+            target.AlignThetaOrigin = this.AlignThetaOrigin.Clone() as AlignThetaOrigin;
             // Each of these members must be non-null, or the copy throws.
             target.AlignTgtDist = this.AlignTgtDist.Clone() as AlignTgtDist;
             target.AlignRetry = this.AlignRetry.Clone() as AlignRetry;

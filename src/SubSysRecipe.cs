@@ -25,7 +25,7 @@ namespace VisionCommon
 
         /// <summary>
         /// Every FovRecipe and AlignRecipe added afterwards gets its id from the handlers below.
-        /// Collections that CopyTo assigns later are new instances and have no such subscription.
+        /// CopyTo attaches them to the new collections it assigns.
         /// </summary>
         public SubSysRecipe()
         {
@@ -155,8 +155,10 @@ namespace VisionCommon
             target.SubSysType = this.SubSysType;
             var fovRecipes = this.FovRecipes.Select(x => x.Clone()).ToList();
             target.FovRecipes = new System.Collections.ObjectModel.ObservableCollection<FovRecipe>(fovRecipes);
+            target.FovRecipes.CollectionChanged += target.FovRecipes_CollectionChanged;
             var alignRecipes = this.AlignRecipes.Select(x => x.Clone()).ToList();
             target.AlignRecipes = new System.Collections.ObjectModel.ObservableCollection<AlignRecipe>(alignRecipes);
+            target.AlignRecipes.CollectionChanged += target.AlignRecipes_CollectionChanged;
             target.InspRecipe = this.InspRecipe.Clone();
             target.CoordConvRecipe = this.CoordConvRecipe.Clone();
             target.TeachingDirectorRecipe = this.TeachingDirectorRecipe.Clone();

@@ -19,8 +19,8 @@ namespace VisionCommon
 
         public UnitRecipe()
         {
-            // The handler is attached only to the collection created here. A collection assigned
-            // later, as CopyTo does, is not watched.
+            // The handler is attached to the collection created here; CopyTo attaches it to the
+            // collection it puts in.
             SubSysRecipes.CollectionChanged += SubSysRecipes_CollectionChanged;
         }
 
@@ -91,9 +91,10 @@ namespace VisionCommon
         {
             target.UnitId = this.UnitId;
             target.UnitName = this.UnitName;
-            // The new collection is built from clones of each item, but it has no
-            // CollectionChanged handler, so a cloned recipe does not renumber on add or remove.
+            // The new collection is built from clones of each item and gets the numbering handler,
+            // so a cloned recipe still renumbers on add or remove.
             target.SubSysRecipes = new ObservableCollection<SubSysRecipe>(SubSysRecipes.Select(x => x.Clone()).ToList());
+            target.SubSysRecipes.CollectionChanged += target.SubSysRecipes_CollectionChanged;
         }
     }
 }

@@ -1,0 +1,164 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace VisionCommon.Tests
+{
+    public class RecipeTreeTests
+    {
+        /// <summary>
+        /// Runs the action and returns what it wrote to standard output (where the stand-in's
+        /// toasts go).
+        /// </summary>
+        internal static string CaptureOutput(Action action)
+        {
+            var old = Console.Out;
+            var writer = new StringWriter();
+            Console.SetOut(writer);
+            try { action(); }
+            finally { Console.SetOut(old); }
+            return writer.ToString();
+        }
+
+        [Fact]
+        public void IdsAndNamesFollowPositions()
+        {
+            foreach (VisionDef def in new VisionDef[] { new VisionRecipeDef(), new VisionModelDef(), new VisionIngredientDef() })
+            {
+                TestEnv.BuildRecipe(def, 3);
+                def.UnitRecipes.Add(new UnitRecipe { UnitName = "Loader" });
+                var subSys = def.UnitRecipes[0].SubSysRecipes[0];
+                def.UnitRecipes[0].SubSysRecipes.Add(new SubSysRecipe());
+                subSys.AlignRecipes.Add(new AlignRecipe { AlignName = null });
+                subSys.AlignRecipes.Add(new AlignRecipe { AlignName = null });
+
+                Assert.Equal(new[] { eUnitId.Unit1, eUnitId.Unit2 }, def.GetUnitIds().ToArray());
+                Assert.Equal("Loader", def.GetUnitName(eUnitId.Unit2));
+                Assert.Equal(new[] { "SubSys1", "SubSys2" }, def.GetSubSysNames(eUnitId.Unit1));
+                Assert.Equal(new[] { "Fov1", "Fov2", "Fov3" }, def.GetFovInfos().Select(f => f.FovName));
+                Assert.Equal(new[] { "Align1", "Align2" }, def.GetAlignInfos().Select(a => a.AlignName));
+
+                subSys.FovRecipes[1].FovName = "Left";
+                subSys.FovRecipes.RemoveAt(0);
+                Assert.Equal(new[] { "Fov1:Left", "Fov2:Fov2" }, subSys.FovRecipes.Select(f => f.FovId + ":" + f.FovName));
+                def.UnitRecipes.RemoveAt(0);
+                Assert.Equal("Unit1:Loader", def.UnitRecipes[0].UnitId + ":" + def.UnitRecipes[0].UnitName);
+            }
+        }
+
+        [Fact]
+        public void FovAndAlignCapsMarkTheExtraItemNoneWithAToast()
+        {
+            var subSys = new SubSysRecipe();
+            for (int i = 0; i < 4; i++) subSys.FovRecipes.Add(new FovRecipe());
+            for (int i = 0; i < 5; i++) subSys.AlignRecipes.Add(new AlignRecipe());
+            var extraFov = new FovRecipe();
+            var extraAlign = new AlignRecipe();
+
+            string output = CaptureOutput(() => { subSys.FovRecipes.Add(extraFov); subSys.AlignRecipes.Add(extraAlign); });
+
+            Assert.Equal(eFovId.Fov4, subSys.FovRecipes[3].FovId);
+            Assert.Equal(eFovId.None, extraFov.FovId);
+            Assert.Equal(eAlignId.Align5, subSys.AlignRecipes[4].AlignId);
+            Assert.Equal(eAlignId.None, extraAlign.AlignId);
+            Assert.Contains("[ErrorToast] The maximum count of FovRecipes cannot exceed 4.", output);
+            Assert.Contains("[ErrorToast] The maximum count of AlignRecipes cannot exceed 5.", output);
+        }
+
+        [Fact]
+        public void ClonedUnitAndSubSysKeepNumbering()
+        {
+            var unit = TestEnv.BuildRecipe(new VisionRecipeDef(), 2).UnitRecipes[0].Clone();
+            unit.SubSysRecipes.Add(new SubSysRecipe());
+            Assert.Equal("SubSys2:SubSys2", unit.SubSysRecipes[1].SubSysId + ":" + unit.SubSysRecipes[1].SubSysName);
+
+            var subSys = unit.SubSysRecipes[0].Clone();
+            subSys.FovRecipes.Add(new FovRecipe());
+            subSys.AlignRecipes.Add(new AlignRecipe());
+            subSys.AlignRecipes.Add(new AlignRecipe());
+            Assert.Equal(new[] { "Fov1", "Fov2", "Fov3" }, subSys.FovRecipes.Select(f => f.FovId + "").ToArray());
+            Assert.Equal(eAlignId.Align2, subSys.AlignRecipes[1].AlignId);
+            subSys.FovRecipes.RemoveAt(0);
+            Assert.Equal(new[] { eFovId.Fov1, eFovId.Fov2 }, subSys.FovRecipes.Select(f => f.FovId).ToArray());
+        }
+
+        [Fact]
+        public void ClonesAreIndependentCopies()
+        {
+            var subSys = TestEnv.BuildRecipe(new VisionRecipeDef(), 1).UnitRecipes[0].SubSysRecipes[0];
+            subSys.AlignRecipes.Add(new AlignRecipe());
+            subSys.CalRecipe.CoordSystem = new CoordSystem(Angle.CreateWithDegree(90), eFlipY.True, eDirection.Minus);
+            subSys.CalRecipe.ThetaOrigin = new StaticPoint(1, 2);
+            subSys.SubSysSetupRecipe.CenterTuningRecipe = new CenterTuningRecipe { MaxCnt = 7 };
+            subSys.InspRecipe.AttachInspRecipe = new AttachInspRecipe();
+            subSys.InspRecipe.AttachInspRecipe.AttachInspParams.Add(new AttachInspParam { SpecW = 3 });
+            var fov = subSys.FovRecipes[0];
+            fov.MainUiRecipes.Add(new MainUiRecipe { FovUiPos = eFovUiPos.RC_12 });
+            fov.CalFovRecipe.FovCenter = new StaticPoint(5, 6);
+            fov.PatternRecipe.ProcPatternInfos.Add(new ProcPatternInfo { PatternId = 2 });
+            fov.FovSetupRecipe.AutoFocusRecipe = new AutoFocusRecipe();
+            fov.FovSetupRecipe.VisionRepeatRecipe = new VisionRepeatRecipe { RepeatCount = 9 };
+            var light = new LightRecipe { LightId = (eLightId)1 };
+            light.LightInfo.LightParams.Add(new LightParam { Level = 40 });
+            var pre = new PreProcessingParam();
+            pre.FilParam.Types.Add(eFilteringType.Median);
+            pre.MorphParam.RepeatCounts.Add(2);
+            pre.BinParam.ThresholdLow = 10;
+
+            var c = subSys.Clone();
+            var cf = c.FovRecipes[0];
+            Assert.Equal(eFlipY.True, c.CalRecipe.CoordSystem.FlipY);
+            Assert.Equal(90, c.CalRecipe.CoordSystem.RotationX.Degree);
+            Assert.Equal(7, c.SubSysSetupRecipe.CenterTuningRecipe.MaxCnt);
+            Assert.Equal(eFovUiPos.RC_12, cf.MainUiRecipes[0].FovUiPos);
+            Assert.Equal(eCamId.CAM1, cf.CamRecipe.CamId);
+            Assert.Equal(9, cf.FovSetupRecipe.VisionRepeatRecipe.RepeatCount);
+            c.CalRecipe.CoordSystem.RotationX.Degree = 0;
+            c.CalRecipe.ThetaOrigin.X = 9;
+            c.LayoutRecipe.MotorDirection.FlipY = eFlipY.True;
+            c.TeachingDirectorRecipe.CoordSystem.DirectionT = eDirection.Minus;
+            c.CoordConvRecipe.CoordSystem.DirectionZ = eDirection.Minus;
+            c.ProcRecipe.GrabDelay = 1;
+            c.SubSysSetupRecipe.CalSetupRecipe.DistanceUnit = 9;
+            c.SubSysSetupRecipe.CenterTuningRecipe.Spec.X = 9;
+            c.InspRecipe.AttachInspRecipe.AttachInspParams[0].SpecW = 9;
+            c.AlignRecipes[0].AlignThetaOrigin.Offset.X = 9;
+            c.AlignRecipes[0].ProcParams.LightRetryParams.LightRetryEnabled = true;
+            c.AlignRecipes[0].AlignOffset.OffsetX = 9;
+            cf.MainUiRecipes[0].FovUiPos = eFovUiPos.RC_00;
+            cf.CalFovRecipe.FovCenter.X = 9;
+            cf.RefPointRecipe.Offset.X = 9;
+            cf.PatternRecipe.ProcPatternInfos[0].PatternId = 9;
+            cf.FovSetupRecipe.AutoFocusRecipe.SharpnessRoi.Width = 9;
+            var lc = light.Clone();
+            lc.LightInfo.LightParams[0].Level = 9;
+            var pc = pre.Clone();
+            pc.FilParam.Types.Clear();
+            pc.MorphParam.RepeatCounts.Clear();
+            pc.BinParam.ThresholdLow = 9;
+
+            Assert.Equal(90, subSys.CalRecipe.CoordSystem.RotationX.Degree);
+            Assert.Equal(1, subSys.CalRecipe.ThetaOrigin.X);
+            Assert.Equal(eFlipY.False, subSys.LayoutRecipe.MotorDirection.FlipY);
+            Assert.Equal(eDirection.Plus, subSys.TeachingDirectorRecipe.CoordSystem.DirectionT);
+            Assert.Equal(eDirection.Plus, subSys.CoordConvRecipe.CoordSystem.DirectionZ);
+            Assert.Equal(50, subSys.ProcRecipe.GrabDelay);
+            Assert.Equal(0.5, subSys.SubSysSetupRecipe.CalSetupRecipe.DistanceUnit);
+            Assert.Equal(0, subSys.SubSysSetupRecipe.CenterTuningRecipe.Spec.X);
+            Assert.Equal(3, subSys.InspRecipe.AttachInspRecipe.AttachInspParams[0].SpecW);
+            Assert.Equal(0, subSys.AlignRecipes[0].AlignThetaOrigin.Offset.X);
+            Assert.False(subSys.AlignRecipes[0].ProcParams.LightRetryParams.LightRetryEnabled);
+            Assert.Equal(0, subSys.AlignRecipes[0].AlignOffset.OffsetX);
+            Assert.Equal(eFovUiPos.RC_12, fov.MainUiRecipes[0].FovUiPos);
+            Assert.Equal(5, fov.CalFovRecipe.FovCenter.X);
+            Assert.Equal(0, fov.RefPointRecipe.Offset.X);
+            Assert.Equal(2, fov.PatternRecipe.ProcPatternInfos[0].PatternId);
+            Assert.Equal(200, fov.FovSetupRecipe.AutoFocusRecipe.SharpnessRoi.Width);
+            Assert.Equal(40, light.LightInfo.LightParams[0].Level);
+            Assert.Single(pre.FilParam.Types);
+            Assert.Single(pre.MorphParam.RepeatCounts);
+            Assert.Equal(10, pre.BinParam.ThresholdLow);
+        }
+    }
+}
