@@ -715,10 +715,8 @@ namespace VisionCommon
         {
             try
             {
-                // The name is built by concatenation; string.Format gets only the joined text. A
-                // brace in either name makes Format throw, which is then logged and returns null.
                 // Example: "Sub1" and "Fov2" give "Sub1_Fov2".
-                return string.Format(subSysName + "_" + fovName);
+                return string.Format("{0}_{1}", subSysName, fovName);
             }
             catch(Exception ex)
             {
