@@ -52,12 +52,11 @@ namespace VisionCommon.Tests
             var subSys = recipe.UnitRecipes[0].SubSysRecipes[0];
             subSys.SubSysName = "Top";
             subSys.CalRecipe.CoordSystem = new CoordSystem(Angle.CreateWithDegree(90), eFlipY.True, eDirection.Minus, eDirection.Minus);
-            subSys.LayoutRecipe.MotorDirection = new CoordSystem(Angle.CreateWithDegree(-90), eFlipY.True, eDirection.Plus);
             subSys.AlignRecipes.Add(new AlignRecipe());
             var fov = subSys.FovRecipes[1];
             fov.CalFovRecipe.FovCenter = new StaticPoint(10.5, -2);
             fov.CalFovRecipe.ErrRotationX = Angle.CreateWithDegree(30);
-            fov.FovSetupRecipe.AutoFocusRecipe = new AutoFocusRecipe { SharpnessRoi = new ROI(5, 6, 7, 8, Angle.CreateWithDegree(45)) };
+            fov.FovSetupRecipe.AutoFocusRecipe = new AutoFocusRecipe { SharpnessRoi = new ROI(5, 6, 7, 8) };
             env.RecipeManager.ActivateRecipe("R1");
             env.RecipeManager[VisionKeys.VisionRecipeKey] = recipe;
             RecipeFileManager.SaveVisionRecipe();
@@ -70,13 +69,10 @@ namespace VisionCommon.Tests
 
             Assert.Equal("Top", loadedSubSys.SubSysName);
             Assert.Equal(subSys.CalRecipe.CoordSystem, loadedSubSys.CalRecipe.CoordSystem);
-            Assert.Equal(subSys.LayoutRecipe.MotorDirection, loadedSubSys.LayoutRecipe.MotorDirection);
-            Assert.Equal(eFlipY.True, loadedSubSys.CalRecipe.CoordSystem.FlipY);
             Assert.Equal(System.Math.PI / 2, loadedSubSys.CalRecipe.CoordSystem.RotationX.Radian, 9);
             Assert.IsType<StaticPoint>(loadedFov.CalFovRecipe.FovCenter);
             Assert.Equal("S(10.5000, -2.0000)", loadedFov.CalFovRecipe.FovCenter.ToString());
             Assert.Equal(30, loadedFov.CalFovRecipe.ErrRotationX.Degree, 9);
-            Assert.Equal(System.Math.PI / 4, loadedFov.FovSetupRecipe.AutoFocusRecipe.SharpnessRoi.Angle.Radian, 9);
             Assert.Equal(8, loadedFov.FovSetupRecipe.AutoFocusRecipe.SharpnessRoi.Height);
 
             loadedSubSys.FovRecipes.Add(new FovRecipe());

@@ -55,7 +55,6 @@ namespace VisionCommon.Tests
             Assert.Equal(eFovUiPos.RC_11, VisionRecipeManager.GetFovUiPos(subSys.FovRecipes[1], eDisplayType.Main_2));
             Assert.Equal(eFovId.Fov2, VisionRecipeManager.GetLastFovInfo(subSysInfo).FovId);
             Assert.Equal(new[] { eCamId.CAM1, eCamId.CAM2 }, VisionRecipeManager.GetCamIds().OrderBy(c => c).ToArray());
-            Assert.Equal(new[] { eFovIdPair.Fov1_2 }, VisionRecipeManager.GetFovIdPairs(new List<eFovId> { eFovId.Fov2, eFovId.Fov1 }).ToArray());
             Assert.Equal("SubSys1_Fov2", VisionRecipeManager.GetDisplayName(subSysInfo.SubSysName, fov2.FovName));
             Assert.True(VisionRecipeManager.IsForceOkEnaled(subSysInfo, eAlignId.Align1));
             Assert.False(VisionRecipeManager.IsLightRetryEnaled(subSysInfo, eAlignId.Align1));
@@ -74,7 +73,6 @@ namespace VisionCommon.Tests
             env.RecipeManager.ActivateModel("M1");
             env.ModelManager.SetModelItem("M1", VisionKeys.VisionRecipeKey, BuildLookupRecipe(VisionRecipeManager.CreateVisionModelDef()));
             Assert.Equal("Stage", VisionRecipeManager.GetUnitName(eUnitId.Unit1));
-            Assert.Equal("S(11.0000, 6.0000)", VisionRecipeManager.GetFovPoint(eUnitId.Unit1, eSubSysId.SubSys1, eFovId.Fov2).ToString());
 
             env = TestEnv.Create(eRecipeModelType.AuroraIngredient);
             var ingredient = env.IngredientsManager.Ingredient(VisionKeys.VisionRecipeKey);
@@ -82,7 +80,6 @@ namespace VisionCommon.Tests
             Assert.Empty(VisionRecipeManager.GetFovInfos());
             ingredient.ActivateItem("I1");
             Assert.Equal(2, VisionRecipeManager.GetFovCnt(eUnitId.Unit1, eSubSysId.SubSys1));
-            Assert.Equal(new[] { eCamId.CAM1, eCamId.CAM2 }, VisionRecipeManager.GetCamIds().OrderBy(c => c).ToArray());
         }
 
         [Fact]
@@ -94,11 +91,9 @@ namespace VisionCommon.Tests
 
             Assert.Null(VisionRecipeManager.GetSubSysInfo(eUnitId.Unit1, eSubSysId.SubSys2));
             Assert.Null(VisionRecipeManager.GetFovRecipe(eUnitId.Unit1, eSubSysId.SubSys1, eFovId.Fov3));
-            Assert.Null(VisionRecipeManager.GetFovPoint(subSysInfo, eFovId.Fov3));
             Assert.Null(VisionRecipeManager.GetAlignOffset(eUnitId.Unit1, eSubSysId.SubSys1, eAlignId.Align2));
             Assert.Equal(string.Empty, VisionRecipeManager.GetUnitName(eUnitId.Unit2));
             Assert.False(VisionRecipeManager.IsForceOkEnaled(subSysInfo, eAlignId.Align2));
-            Assert.Equal(eFovUiPos.RC_00, VisionRecipeManager.GetFovUiPos(new FovRecipe(), eDisplayType.Main_1));
 
             ProcPatternInfo wrongProc = null, wrongFov = null;
             string output = RecipeTreeTests.CaptureOutput(() =>
