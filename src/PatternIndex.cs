@@ -55,7 +55,7 @@ namespace VisionCommon
         /// The format depends on UseCamPattern at call time, e.g. "1_2_3_4_0" per view or "5_4_0"
         /// per camera; ids made under one mode do not match the other.
         /// </summary>
-        public string ToString()
+        public override string ToString()
         {
             if (VisionSettingManager.VisionSetting.UseCamPattern == false)
                 return $"{(int)UnitId}_{(int)SubSysId}_{(int)FovId}_{PatternId}_{PatternSubId}";
@@ -119,7 +119,7 @@ namespace VisionCommon
             return new PatternIndex(UnitId, SubSysId, FovName, FovId, PatternId, PatternSubId);
         }
 
-        public bool Equals(object obj)
+        public override bool Equals(object obj)
         {
             if (obj == null || this.GetType() != obj.GetType())
                 return false;
@@ -146,7 +146,7 @@ namespace VisionCommon
         /// XOR of the parts: indexes that differ only by swapped equal parts hash alike, which is
         /// allowed.
         /// </summary>
-        public int GetHashCode()
+        public override int GetHashCode()
         {
             if (VisionSettingManager.VisionSetting.UseCamPattern == false)
                 return UnitId.GetHashCode() ^ SubSysId.GetHashCode() ^ FovId.GetHashCode() ^ PatternId.GetHashCode() ^ PatternSubId.GetHashCode();
