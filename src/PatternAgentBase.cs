@@ -601,7 +601,7 @@ namespace VisionCommon
 
                         subPatternResults.Add(subPatternResult);
 
-                        totalTactTimeInMilliSec = subPatternResult.TactTimeInMilliSec;
+                        totalTactTimeInMilliSec += subPatternResult.TactTimeInMilliSec;
                     }
 
                     ret = patternBlock.Find(subPatternResults);

@@ -5,6 +5,7 @@ using System.Linq;
 using Aurora;
 using Newtonsoft.Json;
 using Xunit;
+using T = VisionCommon.ePatternType;
 
 namespace VisionCommon.Tests
 {
@@ -122,14 +123,14 @@ namespace VisionCommon.Tests
         [Fact]
         public void PatternTypeRules()
         {
-            ePatternType[] Types(Func<ePatternType, bool> rule) => Enum.GetValues(typeof(ePatternType)).Cast<ePatternType>().Where(rule).ToArray();
+            T[] Types(Func<T, bool> rule) => Enum.GetValues(typeof(T)).Cast<T>().Where(rule).ToArray();
 
-            Assert.Equal(new[] { ePatternType.ImageModelFinder, ePatternType.PatternMatching }, Types(PatternConstants.IsFixturePatternType));
-            Assert.Equal(new[] { ePatternType.MultiLineFinder, ePatternType.MultiOcr }, Types(PatternConstants.IsMultiPatternType));
-            Assert.Equal(new[] { ePatternType.ImageModelFinder, ePatternType.ShapeModelFinder, ePatternType.PatternMatching, ePatternType.LineFinder, ePatternType.Ocr }, Types(PatternConstants.IsSubPatternSupport));
-            Assert.Equal(new[] { ePatternType.ImageModelFinder, ePatternType.ShapeModelFinder, ePatternType.PatternMatching, ePatternType.LineFinder, ePatternType.LineIntersection }, Types(PatternConstants.IsForceOkSupport));
-            Assert.Equal(new[] { ePatternType.LineIntersection, ePatternType.LineWidth }, Types(PatternConstants.IsPatternBlock));
-            Assert.Equal(new[] { ePatternType.ImageModelFinder, ePatternType.ShapeModelFinder }, Types(PatternConstants.IsModelFinder));
+            Assert.Equal(new[] { T.ImageModelFinder, T.PatternMatching }, Types(PatternConstants.IsFixturePatternType));
+            Assert.Equal(new[] { T.MultiLineFinder, T.MultiOcr }, Types(PatternConstants.IsMultiPatternType));
+            Assert.Equal(new[] { T.ImageModelFinder, T.ShapeModelFinder, T.PatternMatching, T.LineFinder, T.Ocr }, Types(PatternConstants.IsSubPatternSupport));
+            Assert.Equal(new[] { T.ImageModelFinder, T.ShapeModelFinder, T.PatternMatching, T.LineFinder, T.LineIntersection }, Types(PatternConstants.IsForceOkSupport));
+            Assert.Equal(new[] { T.LineIntersection, T.LineWidth }, Types(PatternConstants.IsPatternBlock));
+            Assert.Equal(new[] { T.ImageModelFinder, T.ShapeModelFinder }, Types(PatternConstants.IsModelFinder));
         }
 
         [Fact]
