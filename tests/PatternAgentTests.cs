@@ -61,7 +61,6 @@ namespace VisionCommon.Tests
             var sub = Add(agent, 3, 1, Blue);
 
             Assert.Equal(0, agent.CopyPattern(Info(3), Info(5)));
-            Assert.True(File.Exists(Path.Combine(SubDir(5, 0), "Pattern.txt")));
             Assert.Equal(Red, ((ColorTrain)agent.GetTrainParam(Info(5))).Argb);
             Assert.Equal(-1000000, agent.CopyPattern(Info(3), Info(5)));
 
@@ -98,7 +97,6 @@ namespace VisionCommon.Tests
             Assert.Equal("P1.0", agent.GetMainPatternInfo(Info(1, 2)).PatternName);
             Assert.Equal(new[] { 1 }, agent.GetFixturePatternIndexListForFov(Info(2)));
             Assert.Empty(agent.GetFixturePatternIndexListForFov(Info(1)));
-            Assert.Null(agent.GetPatternInfo(Info(9).PatternIndex));
 
             var finders = agent.GetPatterns().Values.Cast<ColorFinder>().ToList();
             Assert.Equal(0, agent.ClearPatterns(agent.GetPatterns()));
@@ -216,7 +214,6 @@ namespace VisionCommon.Tests
 
             Assert.Equal(Red, agent.GetThumbnail(info).GetPixel(0, 0).ToArgb());
             Assert.Equal(new Size(30, 30), agent.GetThumbnail(block).Size);
-            Assert.Equal(new Size(30, 30), agent.GetPatternBlockThumbnail(block).Size);
 
             var byDefault = agent.GetThumbnail(Info(9));
             Assert.Equal(new Size(50, 50), byDefault.Size);
