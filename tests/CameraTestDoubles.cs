@@ -52,7 +52,8 @@ namespace VisionCommon.Tests
         public List<string> Calls { get; } = new List<string>();
         public object Image { get; private set; }
 
-        public FovInfo GetDisplayFovInfo() => null;
+        public FovInfo FovInfo;
+        public FovInfo GetDisplayFovInfo() => FovInfo;
         public int FitImage(ImageSize imageSize) { Calls.Add($"Fit {imageSize.Width}x{imageSize.Height}"); return 0; }
         public int ClearMeasureGraphics(eGraphicToClear graphicToClear) { Calls.Add($"Clear {graphicToClear}"); return 0; }
         public int SetImage(object image) { Image = image; Calls.Add("Set"); return 0; }

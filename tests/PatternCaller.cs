@@ -160,17 +160,6 @@ namespace VisionCommon.Tests
         public override bool IsDeletable(PatternInfo info, int index) => true;
     }
 
-    public class TestDisplay : ICameraDisplay
-    {
-        public FovInfo FovInfo;
-        public FovInfo GetDisplayFovInfo() => FovInfo;
-        public int FitImage(ImageSize s) => 0;
-        public int ClearMeasureGraphics(eGraphicToClear g) => 0;
-        public int SetImage(object image) => 0;
-        public int AddCross(Cross cross, eColor color) => 0;
-        public int AddTextList(eColor color, ImagePoint position, List<string> texts) => 0;
-    }
-
     public class ImageCamAgent : CameraAgentBase
     {
         readonly Bitmap _image;
