@@ -45,7 +45,7 @@ namespace VisionCommon.Tests
         [Fact]
         public void TactTimeLogsStartAndEndOnlyForAStartedStep()
         {
-            string log = CaptureConsole(() =>
+            string log = StaticState.CaptureConsole(() =>
             {
                 var checker = new TactTimeChecker("Cam1");
                 checker.Stop(TactTimeType.Grab, "Snap");
@@ -85,16 +85,6 @@ namespace VisionCommon.Tests
             Assert.Null(JsonManager.ParseFromFile(missing));
             Assert.Null(JsonManager.GetValue<string>(missing, "Version"));
             Assert.Equal(-1000000, JsonManager.SaveToFile(new JObject(), missing));
-        }
-
-        static string CaptureConsole(Action action)
-        {
-            var previous = Console.Out;
-            var writer = new StringWriter();
-            Console.SetOut(writer);
-            try { action(); }
-            finally { Console.SetOut(previous); }
-            return writer.ToString();
         }
     }
 }

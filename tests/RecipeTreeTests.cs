@@ -7,20 +7,6 @@ namespace VisionCommon.Tests
 {
     public class RecipeTreeTests
     {
-        /// <summary>
-        /// Runs the action and returns what it wrote to standard output (where the stand-in's
-        /// toasts go).
-        /// </summary>
-        internal static string CaptureOutput(Action action)
-        {
-            var old = Console.Out;
-            var writer = new StringWriter();
-            Console.SetOut(writer);
-            try { action(); }
-            finally { Console.SetOut(old); }
-            return writer.ToString();
-        }
-
         [Fact]
         public void IdsAndNamesFollowPositions()
         {
@@ -56,7 +42,7 @@ namespace VisionCommon.Tests
             var extraFov = new FovRecipe();
             var extraAlign = new AlignRecipe();
 
-            string output = CaptureOutput(() => { subSys.FovRecipes.Add(extraFov); subSys.AlignRecipes.Add(extraAlign); });
+            string output = StaticState.CaptureConsole(() => { subSys.FovRecipes.Add(extraFov); subSys.AlignRecipes.Add(extraAlign); });
 
             Assert.Equal(eFovId.Fov4, subSys.FovRecipes[3].FovId);
             Assert.Equal(eFovId.None, extraFov.FovId);

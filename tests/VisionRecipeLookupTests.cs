@@ -96,7 +96,7 @@ namespace VisionCommon.Tests
             Assert.False(VisionRecipeManager.IsForceOkEnaled(subSysInfo, eAlignId.Align2));
 
             ProcPatternInfo wrongProc = null, wrongFov = null;
-            string output = RecipeTreeTests.CaptureOutput(() =>
+            string output = StaticState.CaptureConsole(() =>
             {
                 wrongProc = VisionRecipeManager.GetProcPatternInfo(subSysInfo, eFovId.Fov2, "Align2", eProcPatternId.ProcPattern2);
                 wrongFov = VisionRecipeManager.GetProcPatternInfo(subSysInfo, eFovId.Fov4, "Align1", 1);
