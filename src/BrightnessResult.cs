@@ -20,15 +20,13 @@ namespace VisionCommon
             Avg = avg;
         }
 
-        /// <summary>
-        /// Only the image position and brightness values are copied; the material position and
-        /// angle go back to their defaults.
-        /// </summary>
         public BrightnessResult Clone()
         {
             return new BrightnessResult()
             {
                 ImagePosition = this.ImagePosition.Clone() as ImagePoint,
+                MaterialPosition = this.MaterialPosition.Clone() as StaticPoint,
+                Angle = this.Angle.Clone() as Angle,
                 Min = this.Min,
                 Max = this.Max,
                 Avg = this.Avg

@@ -46,19 +46,14 @@ namespace VisionCommon
         {
             lock (_lock)
             {
-                // The sweep runs only when more agents exist than new cameras, so a list of the
-                // same size with different cameras leaves stale agents in place.
-                if (_PatternAgents.Count() > newCamIds.Count())
+                foreach (var camId in _PatternAgents.Keys.ToList())
                 {
-                    foreach (var camId in _PatternAgents.Keys.ToList())
+                    if (!newCamIds.Contains(camId))
                     {
-                        if (!newCamIds.Contains(camId))
-                        {
-                            // Disposes before removing, so the dictionary never holds a disposed
-                            // agent.
-                            _PatternAgents[camId].Dispose();
-                            _PatternAgents.Remove(camId);
-                        }
+                        // Disposes before removing, so the dictionary never holds a disposed
+                        // agent.
+                        _PatternAgents[camId].Dispose();
+                        _PatternAgents.Remove(camId);
                     }
                 }
             }

@@ -31,11 +31,10 @@ namespace VisionCommon
             ImagePoint imgPoint = MathUtil.Rotate(imgPointFinal, rotation, fixtureResult.Origin) as ImagePoint;
 
             Angle rot;
-            // With zero fixture rotation the result angle is reset to zero rather than keeping the
-            // region's own angle.
+            // With zero fixture rotation the region keeps its own angle.
             if (fixtureResult.Rotation.Degree == 0.0)
             {
-                rot = Angle.CreateWithDegree(0.0);
+                rot = Angle.CreateWithDegree(roi.Angle.Degree);
             }
             else
             {

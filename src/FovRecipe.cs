@@ -48,7 +48,7 @@ namespace VisionCommon
             target.FovName = this.FovName;
             var mainUiRecipes = this.MainUiRecipes.Select(x => x.Clone()).ToList();
             target.MainUiRecipes = new System.Collections.ObjectModel.ObservableCollection<MainUiRecipe>(mainUiRecipes);
-            // CamCalibrationRecipe is not copied here, so the target keeps its own instance.
+            target.CamCalibrationRecipe = this.CamCalibrationRecipe.Clone();
             target.CamRecipe = this.CamRecipe.Clone() as CamRecipe;
             target.PatternRecipe = this.PatternRecipe.Clone();
             target.CalFovRecipe = this.CalFovRecipe.Clone();

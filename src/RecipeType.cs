@@ -146,9 +146,9 @@ namespace VisionCommon
         public eAlignId AlignId { get; set; }
 
         /// <summary>
-        /// The default name is the text of Align1, even when AlignId is left at its default value.
+        /// Left empty until the SubSysRecipe add handler names it after its AlignId.
         /// </summary>
-        public string AlignName { get; set; } = eAlignId.Align1.ToString();
+        public string AlignName { get; set; }
 
         /// <summary>
         /// Backup 전용. Align별로 존재하는지 확인.

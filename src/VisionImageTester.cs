@@ -37,8 +37,7 @@ namespace VisionCommon
 
         #region methods
         /// <summary>
-        /// Resets the read position and the results, then takes the caller's list itself rather
-        /// than a copy.
+        /// Resets the read position and the results, then keeps a copy of the caller's list.
         /// </summary>
         public override int SetTestImagePath(List<string> imagePath)
         {
@@ -46,7 +45,7 @@ namespace VisionCommon
             this.PatternResults.Clear();
             this.Count = 0;
 
-            this.ImagePaths = imagePath;
+            this.ImagePaths = new List<string>(imagePath);
 
             return 0;
         }

@@ -193,7 +193,8 @@ namespace VisionCommon.Tests
 
                 var display = new TestDisplay();
                 object image = null;
-                tester.SetTestImagePath(new List<string> { fileA, Path.Combine(dir, "missing.img"), fileB });
+                var paths = new List<string> { fileA, Path.Combine(dir, "missing.img"), fileB };
+                tester.SetTestImagePath(paths);
                 Assert.Equal(0, tester.GetCurrentImage(display, ref image));
                 Assert.Equal("A|1000,500 1000x800", image);
                 Assert.Equal(new[] { "Fit 2000x1000", "Clear ALL", "Set" }, display.Calls);
@@ -203,6 +204,11 @@ namespace VisionCommon.Tests
                 Assert.Equal(0, tester.GetCurrentImage(null, ref image));
                 Assert.Equal("B|1000,500 1000x800", image);
                 Assert.Throws<ArgumentOutOfRangeException>(() => tester.GetCurrentImage(null, ref image));
+                // Feeding the same list again starts over and leaves the caller's list as it was.
+                tester.SetTestImagePath(paths);
+                Assert.Equal(0, tester.GetCurrentImage(null, ref image));
+                Assert.Equal("A|1000,500 1000x800", image);
+                Assert.Equal(3, paths.Count);
 
                 // The second FOV crops with its own camera's config, here with the axes swapped.
                 tester2.SetTestImagePath(new List<string> { fileB });

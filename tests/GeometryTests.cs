@@ -186,10 +186,10 @@ namespace VisionCommon.Tests
             Assert.Equal(95, ccw.Angle.Degree, 9);
             Assert.Equal((4, 2), (ccw.Width, ccw.Height));
             At(0, 20, Fixture.GetFixtureROI(ePatternType.LineFinder, roi, fixture, false).Center);
-            // Zero fixture rotation only shifts the centre and resets the angle.
+            // Zero fixture rotation only shifts the centre and keeps the region's angle.
             var shifted = Fixture.GetFixtureROI(ePatternType.LineFinder, roi, new FixtureResult { Offset = new ImagePoint(1, 1) });
             At(11, 1, shifted.Center);
-            Assert.Equal(0, shifted.Angle.Degree, 9);
+            Assert.Equal(5, shifted.Angle.Degree, 9);
         }
 
         [Fact]

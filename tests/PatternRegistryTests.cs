@@ -54,6 +54,11 @@ namespace VisionCommon.Tests
             Assert.Null(CamPatternAgentManager.GetAgent(eCamId.CAM2));
             VisionSettingManager.VisionSetting.UseCamPattern = true;
             Assert.Same(camAgent, CamPatternAgentManager.GetAgent(eCamId.CAM2));
+            var (cam1Agent, cam1Finder) = Agent();
+            CamPatternAgentManager.SetAgent(eCamId.CAM1, cam1Agent);
+            CamPatternAgentManager.DeleteUnusedAgent(new List<eCamId> { eCamId.CAM2, eCamId.CAM3 });
+            Assert.True(cam1Finder.Disposed);
+            Assert.Null(CamPatternAgentManager.GetAgent(eCamId.CAM1));
             CamPatternAgentManager.DeleteUnusedAgent(new List<eCamId>());
             Assert.True(camFinder.Disposed);
             Assert.True(CamPatternAgentManager.IsNewCamId(eCamId.CAM2));

@@ -16,14 +16,13 @@ namespace VisionCommon.Tests
                 def.UnitRecipes.Add(new UnitRecipe { UnitName = "Loader" });
                 var subSys = def.UnitRecipes[0].SubSysRecipes[0];
                 def.UnitRecipes[0].SubSysRecipes.Add(new SubSysRecipe());
-                subSys.AlignRecipes.Add(new AlignRecipe { AlignName = null });
-                subSys.AlignRecipes.Add(new AlignRecipe { AlignName = null });
+                for (int i = 0; i < 5; i++) subSys.AlignRecipes.Add(i == 3 ? new AlignRecipe { AlignName = "Fine" } : new AlignRecipe());
 
                 Assert.Equal(new[] { eUnitId.Unit1, eUnitId.Unit2 }, def.GetUnitIds().ToArray());
                 Assert.Equal("Loader", def.GetUnitName(eUnitId.Unit2));
                 Assert.Equal(new[] { "SubSys1", "SubSys2" }, def.GetSubSysNames(eUnitId.Unit1));
                 Assert.Equal(new[] { "Fov1", "Fov2", "Fov3" }, def.GetFovInfos().Select(f => f.FovName));
-                Assert.Equal(new[] { "Align1", "Align2" }, def.GetAlignInfos().Select(a => a.AlignName));
+                Assert.Equal(new[] { "Align1", "Align2", "Align3", "Fine", "Align5" }, def.GetAlignInfos().Select(a => a.AlignName));
 
                 subSys.FovRecipes[1].FovName = "Left";
                 subSys.FovRecipes.RemoveAt(0);
@@ -84,6 +83,7 @@ namespace VisionCommon.Tests
             fov.CalFovRecipe.FovCenter = new StaticPoint(5, 6);
             fov.PatternRecipe.ProcPatternInfos.Add(new ProcPatternInfo { PatternId = 2 });
             fov.FovSetupRecipe.AutoFocusRecipe = new AutoFocusRecipe();
+            fov.CamCalibrationRecipe.Used = fov.CamCalibrationRecipe.Enabled = true;
             var light = new LightRecipe { LightId = (eLightId)1 };
             light.LightInfo.LightParams.Add(new LightParam { Level = 40 });
             var pre = new PreProcessingParam();
@@ -97,6 +97,7 @@ namespace VisionCommon.Tests
             Assert.Equal(90, c.CalRecipe.CoordSystem.RotationX.Degree);
             Assert.Equal(7, c.SubSysSetupRecipe.CenterTuningRecipe.MaxCnt);
             Assert.Equal(eFovUiPos.RC_12, cf.MainUiRecipes[0].FovUiPos);
+            Assert.True(cf.CamCalibrationRecipe.Used && cf.CamCalibrationRecipe.Enabled);
             c.CalRecipe.CoordSystem.RotationX.Degree = 0;
             c.CalRecipe.ThetaOrigin.X = 9;
             c.LayoutRecipe.MotorDirection.FlipY = eFlipY.True;
@@ -112,6 +113,7 @@ namespace VisionCommon.Tests
             cf.RefPointRecipe.Offset.X = 9;
             cf.PatternRecipe.ProcPatternInfos[0].PatternId = 9;
             cf.FovSetupRecipe.AutoFocusRecipe.SharpnessRoi.Width = 9;
+            cf.CamCalibrationRecipe.Used = false;
             var lc = light.Clone();
             lc.LightInfo.LightParams[0].Level = 9;
             var pc = pre.Clone();
@@ -134,6 +136,7 @@ namespace VisionCommon.Tests
             Assert.Equal(0, fov.RefPointRecipe.Offset.X);
             Assert.Equal(2, fov.PatternRecipe.ProcPatternInfos[0].PatternId);
             Assert.Equal(200, fov.FovSetupRecipe.AutoFocusRecipe.SharpnessRoi.Width);
+            Assert.True(fov.CamCalibrationRecipe.Used);
             Assert.Equal(40, light.LightInfo.LightParams[0].Level);
             Assert.Single(pre.FilParam.Types);
             Assert.Single(pre.MorphParam.RepeatCounts);

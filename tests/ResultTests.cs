@@ -70,6 +70,9 @@ namespace VisionCommon.Tests
 
             VisionSettingManager.VisionSetting.CoordUnit = eCoordUnit.MM;
             Assert.Equal("S(1.23, -0.50)", result.ConvertMaterialPosition());
+            var brightness = new BrightnessResult(new ImagePoint(3, 3), 10, 200, 90) { MaterialPosition = new StaticPoint(2.5, 3.5), Angle = Angle.CreateWithDegree(-30) }.Clone();
+            Assert.Equal("S(2.50, 3.50)", brightness.ConvertMaterialPosition());
+            Assert.Equal(-30, brightness.Angle.Degree, 6);
 
             VisionSettingManager.VisionSetting.CoordUnit = eCoordUnit.UM;
             Assert.Equal("S(1234.6, -500.0)", result.ConvertMaterialPosition());
