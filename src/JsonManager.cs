@@ -110,7 +110,7 @@ namespace VisionCommon
             }
             catch (Exception e)
             {
-                _Logger.E("Exception SaveToFile FileIO : {0}", e.Message);
+                _Logger.E(string.Format("Exception SaveToFile FileIO : {0}", e.Message), "SaveToFile");
                 return -1000000;
             }
 

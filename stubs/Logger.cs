@@ -21,7 +21,6 @@ namespace Aurora.Api
         public void D(string msg, string funcName = null) => Write("D", msg, funcName);
         public void I(string msg, string funcName = null) => Write("I", msg, funcName);
         public void E(string msg, string funcName = null) => Write("E", msg, funcName);
-        public void E(string format, params object[] args) => Write("E", string.Format(format, args), null);
         public void FuncI(string msg, [CallerMemberName] string funcName = null) => Write("I", msg, funcName);
         public void FuncE(string msg, [CallerMemberName] string funcName = null) => Write("E", msg, funcName);
 
