@@ -207,11 +207,12 @@ namespace VisionCommon
 
         /// <summary>
         /// Replaces every nested object on target instead of sharing it, so later edits to either
-        /// config do not leak into the other. ConnConfig and CamModel are not copied.
+        /// config do not leak into the other. ConnConfig is not copied.
         /// </summary>
         public void CopyTo(CamConfig target)
         {
             target.Name = Name;
+            target.CamModel = CamModel;
             target.CamConnConfig = new CamConnConfig()
             {
                 BoardType = CamConnConfig.BoardType,

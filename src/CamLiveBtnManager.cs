@@ -39,9 +39,9 @@ namespace VisionCommon
                     foreach (FovInfo fovInfoToChange in pair1.Keys)
                     {
                         CamRecipe camRecipeToChange = VisionRecipeManager.GetCamRecipe(fovInfoToChange);
-                        // FOVs with no camera recipe are skipped and keep their current button
-                        // state.
-                        if (camRecipeToChange == null)
+                        // FOVs with no camera recipe, or all of them when the caller's FOV has
+                        // none, are skipped and keep their current button state.
+                        if (camRecipe == null || camRecipeToChange == null)
                             continue;
 
                         if (camRecipe.CamId == camRecipeToChange.CamId)
@@ -82,7 +82,7 @@ namespace VisionCommon
                     foreach (FovInfo fovInfoToChange in pair1.Keys)
                     {
                         CamRecipe camRecipeToChange = VisionRecipeManager.GetCamRecipe(fovInfoToChange);
-                        if (camRecipeToChange == null)
+                        if (camRecipe == null || camRecipeToChange == null)
                             continue;
 
                         if (camRecipe.CamId == camRecipeToChange.CamId)

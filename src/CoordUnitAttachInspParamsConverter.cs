@@ -24,11 +24,13 @@ namespace VisionCommon
             // A null value throws here. Any item that is not an AttachInspParam makes the foreach
             // cast throw.
             IList attachInspParams = (IList)value;
+            List<AttachInspParam> shownParams = new List<AttachInspParam>();
 
-            foreach(AttachInspParam attachInspParam in attachInspParams)
+            foreach(AttachInspParam storedParam in attachInspParams)
             {
-                // The values are rewritten in place on the bound objects, not on copies. Each
-                // Convert call in micrometre mode scales the stored millimetre values again.
+                // Copies are scaled, so the stored millimetre values stay as they are however
+                // often Convert is called.
+                AttachInspParam attachInspParam = storedParam.Clone();
                 if (_coordUnit == eCoordUnit.UM)
                 {
                     attachInspParam.SpecW = MathUtil.ConvertUnitMilliToMicro(attachInspParam.SpecW);
@@ -36,15 +38,18 @@ namespace VisionCommon
                     attachInspParam.SpecH = MathUtil.ConvertUnitMilliToMicro(attachInspParam.SpecH);
                     attachInspParam.ErrRangeH = MathUtil.ConvertUnitMilliToMicro(attachInspParam.ErrRangeH);
                 }
+                shownParams.Add(attachInspParam);
             }
 
-            return attachInspParams;
+            // In millimetre mode the stored items themselves are shown, so edits go straight into
+            // them.
+            return _coordUnit == eCoordUnit.UM ? shownParams : attachInspParams;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Edits go straight into the items, which are the same objects, so there is no way
-            // back.
+            // Millimetre-mode edits go straight into the stored items, which are the same objects,
+            // so there is no way back.
             throw new NotSupportedException();
         }
     }

@@ -162,10 +162,9 @@ namespace VisionCommon
         // override object.Equals
         public override bool Equals(object p)
         {
-            // A non-point or null argument throws rather than returning false.
             DoublePoint target = p as DoublePoint;
 
-            if (this.GetType() != target.GetType())
+            if (ReferenceEquals(target, null) || this.GetType() != target.GetType())
                 return false;
 
             return MathUtil.Equals(this.X, target.X) && MathUtil.Equals(this.Y, target.Y);

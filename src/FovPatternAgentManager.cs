@@ -36,13 +36,14 @@ namespace VisionCommon
         }
 
         /// <summary>
-        /// Hands out the live dictionary, so callers read and change it outside the lock.
+        /// Hands out a copy taken under the lock, so callers can walk it while the registry
+        /// changes.
         /// </summary>
         public static Dictionary<SubSysInfo, PatternAgentBase> GetAgents()
         {
             lock (_lock)
             {
-                return _PatternAgents;
+                return new Dictionary<SubSysInfo, PatternAgentBase>(_PatternAgents);
             }
         }
 

@@ -136,119 +136,125 @@ namespace VisionCommon
         {
             try
             {
-                // The drawing runs on the UI thread through the dispatcher, so exceptions inside
-                // it are not caught by this try.
+                // The drawing runs on the UI thread through the dispatcher, after this try has
+                // ended, so it catches and logs its own exceptions.
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    var fovUp1 = VisionRecipeManager.GetFovInfo(subSysInfo, eFovId.Fov1);
-                    var fovUp2 = VisionRecipeManager.GetFovInfo(subSysInfo, eFovId.Fov2);
-                    var fovDn1 = VisionRecipeManager.GetFovInfo(subSysInfo, eFovId.Fov3);
-                    var fovDn2 = VisionRecipeManager.GetFovInfo(subSysInfo, eFovId.Fov4);
+                    try
+                    {
+                        var fovUp1 = VisionRecipeManager.GetFovInfo(subSysInfo, eFovId.Fov1);
+                        var fovUp2 = VisionRecipeManager.GetFovInfo(subSysInfo, eFovId.Fov2);
+                        var fovDn1 = VisionRecipeManager.GetFovInfo(subSysInfo, eFovId.Fov3);
+                        var fovDn2 = VisionRecipeManager.GetFovInfo(subSysInfo, eFovId.Fov4);
 
-                    var fovUp1Recipe = VisionRecipeManager.GetFovRecipe(fovUp1);
-                    var fovUp2Recipe = VisionRecipeManager.GetFovRecipe(fovUp2);
-                    var fovDn1Recipe = VisionRecipeManager.GetFovRecipe(fovDn1);
-                    var fovDn2Recipe = VisionRecipeManager.GetFovRecipe(fovDn2);
+                        var fovUp1Recipe = VisionRecipeManager.GetFovRecipe(fovUp1);
+                        var fovUp2Recipe = VisionRecipeManager.GetFovRecipe(fovUp2);
+                        var fovDn1Recipe = VisionRecipeManager.GetFovRecipe(fovDn1);
+                        var fovDn2Recipe = VisionRecipeManager.GetFovRecipe(fovDn2);
 
-                    CamConfig camUp1Config = VisionEnv.AuroraEnv.DeviceManager.GetDeviceConfig(fovUp1Recipe.CamRecipe.CamId.ToString()) as CamConfig;
-                    CamConfig camUp2Config = VisionEnv.AuroraEnv.DeviceManager.GetDeviceConfig(fovUp2Recipe.CamRecipe.CamId.ToString()) as CamConfig;
-                    CamConfig camDn1Config = VisionEnv.AuroraEnv.DeviceManager.GetDeviceConfig(fovDn1Recipe.CamRecipe.CamId.ToString()) as CamConfig;
-                    CamConfig camDn2Config = VisionEnv.AuroraEnv.DeviceManager.GetDeviceConfig(fovDn2Recipe.CamRecipe.CamId.ToString()) as CamConfig;
+                        CamConfig camUp1Config = VisionEnv.AuroraEnv.DeviceManager.GetDeviceConfig(fovUp1Recipe.CamRecipe.CamId.ToString()) as CamConfig;
+                        CamConfig camUp2Config = VisionEnv.AuroraEnv.DeviceManager.GetDeviceConfig(fovUp2Recipe.CamRecipe.CamId.ToString()) as CamConfig;
+                        CamConfig camDn1Config = VisionEnv.AuroraEnv.DeviceManager.GetDeviceConfig(fovDn1Recipe.CamRecipe.CamId.ToString()) as CamConfig;
+                        CamConfig camDn2Config = VisionEnv.AuroraEnv.DeviceManager.GetDeviceConfig(fovDn2Recipe.CamRecipe.CamId.ToString()) as CamConfig;
 
-                    var displayUp1 = CameraDisplayManager.GetDisplay(fovUp1, displayType);
-                    var displayUp2 = CameraDisplayManager.GetDisplay(fovUp2, displayType);
-                    var displayDn1 = CameraDisplayManager.GetDisplay(fovDn1, displayType);
-                    var displayDn2 = CameraDisplayManager.GetDisplay(fovDn2, displayType);
+                        var displayUp1 = CameraDisplayManager.GetDisplay(fovUp1, displayType);
+                        var displayUp2 = CameraDisplayManager.GetDisplay(fovUp2, displayType);
+                        var displayDn1 = CameraDisplayManager.GetDisplay(fovDn1, displayType);
+                        var displayDn2 = CameraDisplayManager.GetDisplay(fovDn2, displayType);
 
-                    var fovUp1CenterHPos = LineFittingManager.GetLineCenterPoint(fovUp1, eLineDirection.H);
-                    var fovUp1CenterVPos = LineFittingManager.GetLineCenterPoint(fovUp1, eLineDirection.V);
+                        var fovUp1CenterHPos = LineFittingManager.GetLineCenterPoint(fovUp1, eLineDirection.H);
+                        var fovUp1CenterVPos = LineFittingManager.GetLineCenterPoint(fovUp1, eLineDirection.V);
 
-                    var fovUp2CenterHPos = LineFittingManager.GetLineCenterPoint(fovUp2, eLineDirection.H);
-                    var fovUp2CenterVPos = LineFittingManager.GetLineCenterPoint(fovUp2, eLineDirection.V);
+                        var fovUp2CenterHPos = LineFittingManager.GetLineCenterPoint(fovUp2, eLineDirection.H);
+                        var fovUp2CenterVPos = LineFittingManager.GetLineCenterPoint(fovUp2, eLineDirection.V);
 
-                    var fovDn1CenterHPos = LineFittingManager.GetLineCenterPoint(fovDn1, eLineDirection.H);
-                    var fovDn1CenterVPos = LineFittingManager.GetLineCenterPoint(fovDn1, eLineDirection.V);
+                        var fovDn1CenterHPos = LineFittingManager.GetLineCenterPoint(fovDn1, eLineDirection.H);
+                        var fovDn1CenterVPos = LineFittingManager.GetLineCenterPoint(fovDn1, eLineDirection.V);
 
-                    var fovDn2CenterHPos = LineFittingManager.GetLineCenterPoint(fovDn2, eLineDirection.H);
-                    var fovDn2CenterVPos = LineFittingManager.GetLineCenterPoint(fovDn2, eLineDirection.V);
+                        var fovDn2CenterHPos = LineFittingManager.GetLineCenterPoint(fovDn2, eLineDirection.H);
+                        var fovDn2CenterVPos = LineFittingManager.GetLineCenterPoint(fovDn2, eLineDirection.V);
 
-                    // These results are thrown away.
-                    GetPixelPos(fovUp1, fovUp1CenterHPos, camUp1Config.ImageSize);
-                    GetPixelPos(fovUp1, fovUp1CenterVPos, camUp1Config.ImageSize);
+                        // These results are thrown away.
+                        GetPixelPos(fovUp1, fovUp1CenterHPos, camUp1Config.ImageSize);
+                        GetPixelPos(fovUp1, fovUp1CenterVPos, camUp1Config.ImageSize);
 
-                    GetPixelPos(fovUp2, fovUp2CenterHPos, camUp1Config.ImageSize);
-                    GetPixelPos(fovUp2, fovUp2CenterVPos, camUp1Config.ImageSize);
+                        GetPixelPos(fovUp2, fovUp2CenterHPos, camUp1Config.ImageSize);
+                        GetPixelPos(fovUp2, fovUp2CenterVPos, camUp1Config.ImageSize);
 
-                    GetPixelPos(fovDn1, fovDn1CenterHPos, camUp1Config.ImageSize);
-                    GetPixelPos(fovDn1, fovDn1CenterVPos, camUp1Config.ImageSize);
+                        GetPixelPos(fovDn1, fovDn1CenterHPos, camUp1Config.ImageSize);
+                        GetPixelPos(fovDn1, fovDn1CenterVPos, camUp1Config.ImageSize);
 
-                    GetPixelPos(fovDn2, fovDn2CenterHPos, camUp1Config.ImageSize);
-                    GetPixelPos(fovDn2, fovDn2CenterVPos, camUp1Config.ImageSize);
+                        GetPixelPos(fovDn2, fovDn2CenterHPos, camUp1Config.ImageSize);
+                        GetPixelPos(fovDn2, fovDn2CenterVPos, camUp1Config.ImageSize);
 
-                    // 1. Pattern으로 Line - 대기 4개
-                    // 좌측 수평선1
-                    LineEquation equationLeftH = new LineEquation(fovUp2CenterHPos.X, fovUp2CenterHPos.Y, fovUp1CenterHPos.X, fovUp1CenterHPos.Y);
-                    // 중간 수직선
-                    LineEquation equationCenterV = new LineEquation(fovUp1CenterVPos.X, fovUp1CenterVPos.Y, fovDn1CenterVPos.X, fovDn1CenterVPos.Y);
-                    // 우측 수직선
-                    LineEquation equationRightV = new LineEquation(fovDn2CenterVPos.X, fovDn2CenterVPos.Y, fovUp2CenterVPos.X, fovUp2CenterVPos.Y);
-                    // 하단 수평선1
-                    LineEquation equationDownH = new LineEquation(fovDn1CenterHPos.X, fovDn1CenterHPos.Y, fovDn2CenterHPos.X, fovDn2CenterHPos.Y);
+                        // 1. Pattern으로 Line - 대기 4개
+                        // 좌측 수평선1
+                        LineEquation equationLeftH = new LineEquation(fovUp2CenterHPos.X, fovUp2CenterHPos.Y, fovUp1CenterHPos.X, fovUp1CenterHPos.Y);
+                        // 중간 수직선
+                        LineEquation equationCenterV = new LineEquation(fovUp1CenterVPos.X, fovUp1CenterVPos.Y, fovDn1CenterVPos.X, fovDn1CenterVPos.Y);
+                        // 우측 수직선
+                        LineEquation equationRightV = new LineEquation(fovDn2CenterVPos.X, fovDn2CenterVPos.Y, fovUp2CenterVPos.X, fovUp2CenterVPos.Y);
+                        // 하단 수평선1
+                        LineEquation equationDownH = new LineEquation(fovDn1CenterHPos.X, fovDn1CenterHPos.Y, fovDn2CenterHPos.X, fovDn2CenterHPos.Y);
 
-                    StaticPoint intersectLt = NativePattern.GetIntersectionPoint<StaticPoint>(equationLeftH, equationCenterV);
-                    StaticPoint intersectRt = NativePattern.GetIntersectionPoint<StaticPoint>(equationRightV, equationLeftH);
+                        StaticPoint intersectLt = NativePattern.GetIntersectionPoint<StaticPoint>(equationLeftH, equationCenterV);
+                        StaticPoint intersectRt = NativePattern.GetIntersectionPoint<StaticPoint>(equationRightV, equationLeftH);
 
-                    StaticPoint intersectLb = NativePattern.GetIntersectionPoint<StaticPoint>(equationCenterV, equationDownH);
-                    StaticPoint intersectRb = NativePattern.GetIntersectionPoint<StaticPoint>(equationDownH, equationRightV);
+                        StaticPoint intersectLb = NativePattern.GetIntersectionPoint<StaticPoint>(equationCenterV, equationDownH);
+                        StaticPoint intersectRb = NativePattern.GetIntersectionPoint<StaticPoint>(equationDownH, equationRightV);
 
-                    // Each corner is converted with the calibration of the view it belongs to.
-                    ImagePoint pixelPointLt = GetPixelPos(fovUp1, intersectLt, camUp1Config.ImageSize);
-                    ImagePoint pixelPointRt = GetPixelPos(fovUp2, intersectRt, camUp2Config.ImageSize);
+                        // Each corner is converted with the calibration of the view it belongs to.
+                        ImagePoint pixelPointLt = GetPixelPos(fovUp1, intersectLt, camUp1Config.ImageSize);
+                        ImagePoint pixelPointRt = GetPixelPos(fovUp2, intersectRt, camUp2Config.ImageSize);
 
-                    ImagePoint pixelPointLb = GetPixelPos(fovDn1, intersectLb, camDn1Config.ImageSize);
-                    ImagePoint pixelPointRb = GetPixelPos(fovDn2, intersectRb, camDn2Config.ImageSize);
+                        ImagePoint pixelPointLb = GetPixelPos(fovDn1, intersectLb, camDn1Config.ImageSize);
+                        ImagePoint pixelPointRb = GetPixelPos(fovDn2, intersectRb, camDn2Config.ImageSize);
 
-                    // 화면에 표시
-                    displayUp1.AddCross(new Cross(pixelPointLt), eColor.Magenta);
-                    displayUp2.AddCross(new Cross(pixelPointRt), eColor.Magenta);
+                        // 화면에 표시
+                        displayUp1.AddCross(new Cross(pixelPointLt), eColor.Magenta);
+                        displayUp2.AddCross(new Cross(pixelPointRt), eColor.Magenta);
 
-                    displayDn1.AddCross(new Cross(pixelPointLb), eColor.Magenta);
-                    displayDn2.AddCross(new Cross(pixelPointRb), eColor.Magenta);
+                        displayDn1.AddCross(new Cross(pixelPointLb), eColor.Magenta);
+                        displayDn2.AddCross(new Cross(pixelPointRb), eColor.Magenta);
 
-                    // 좌표값 표시
-                    int offsetY = -150;
+                        // 좌표값 표시
+                        int offsetY = -150;
 
-                    var textListLt = new List<string>();                                                                        
-                    textListLt.Add($"I({pixelPointLt.X:0.0}, {pixelPointLt.Y:0.0})");
-                    textListLt.Add(ConvertMaterialPosition(intersectLt));                                                                                    
-                    var positionLt = new ImagePoint(pixelPointLt.X, pixelPointLt.Y + offsetY);                                 
-                    displayUp1.AddTextList(eColor.Magenta, positionLt, textListLt);
-
-
-                    var textListRt = new List<string>();
-                    textListRt.Add($"I({pixelPointRt.X:0.0}, {pixelPointRt.Y:0.0})");
-                    textListRt.Add(ConvertMaterialPosition(intersectRt));                   
-                    var positionRt = new ImagePoint(pixelPointRt.X, pixelPointRt.Y + offsetY);                                   
-                    displayUp2.AddTextList(eColor.Magenta, positionRt, textListRt);
+                        var textListLt = new List<string>();                                                                        
+                        textListLt.Add($"I({pixelPointLt.X:0.0}, {pixelPointLt.Y:0.0})");
+                        textListLt.Add(ConvertMaterialPosition(intersectLt));                                                                                    
+                        var positionLt = new ImagePoint(pixelPointLt.X, pixelPointLt.Y + offsetY);                                 
+                        displayUp1.AddTextList(eColor.Magenta, positionLt, textListLt);
 
 
-                    var textListLb = new List<string>();
-                    textListLb.Add($"I({pixelPointLb.X:0.0}, {pixelPointLb.Y:0.0})");
-                    textListLb.Add(ConvertMaterialPosition(intersectLb));                    
-                    var positionLb = new ImagePoint(pixelPointLb.X, pixelPointLb.Y + offsetY);                                  
-                    displayDn1.AddTextList(eColor.Magenta, positionLb, textListLb);
+                        var textListRt = new List<string>();
+                        textListRt.Add($"I({pixelPointRt.X:0.0}, {pixelPointRt.Y:0.0})");
+                        textListRt.Add(ConvertMaterialPosition(intersectRt));                   
+                        var positionRt = new ImagePoint(pixelPointRt.X, pixelPointRt.Y + offsetY);                                   
+                        displayUp2.AddTextList(eColor.Magenta, positionRt, textListRt);
 
 
-                    var textListRb = new List<string>();
-                    textListRb.Add($"I({pixelPointRb.X:0.0}, {pixelPointRb.Y:0.0})");
-                    textListRb.Add(ConvertMaterialPosition(intersectRb));                
-                    var positionRb = new ImagePoint(pixelPointRb.X, pixelPointRb.Y + offsetY);                                  
-                    displayDn2.AddTextList(eColor.Magenta, positionRb, textListRb);
+                        var textListLb = new List<string>();
+                        textListLb.Add($"I({pixelPointLb.X:0.0}, {pixelPointLb.Y:0.0})");
+                        textListLb.Add(ConvertMaterialPosition(intersectLb));                    
+                        var positionLb = new ImagePoint(pixelPointLb.X, pixelPointLb.Y + offsetY);                                  
+                        displayDn1.AddTextList(eColor.Magenta, positionLb, textListLb);
 
-                    // The points are cleared after drawing, so a later call without new
-                    // SetLineCenterPoint calls will find no points.
-                    LineFittingManager.ClearLineCenterPoints(subSysInfo);
 
+                        var textListRb = new List<string>();
+                        textListRb.Add($"I({pixelPointRb.X:0.0}, {pixelPointRb.Y:0.0})");
+                        textListRb.Add(ConvertMaterialPosition(intersectRb));                
+                        var positionRb = new ImagePoint(pixelPointRb.X, pixelPointRb.Y + offsetY);                                  
+                        displayDn2.AddTextList(eColor.Magenta, positionRb, textListRb);
+
+                        // The points are cleared after drawing, so a later call without new
+                        // SetLineCenterPoint calls will find no points.
+                        LineFittingManager.ClearLineCenterPoints(subSysInfo);
+                    }
+                    catch (Exception err)
+                    {
+                        _Logger.FuncE(err.Message, "DrawFixedLinesAndIntersects");
+                    }
                 }));
             }
             catch (Exception err)

@@ -562,7 +562,12 @@ namespace VisionCommon
             {
                 IPatternFinder patternFinder = GetPatterns()[subPatternInfo];
 
-                if (!subPatternInfo.IsActivated)
+                // LoadPatterns keeps a finder that failed to load as null; that entry is not found.
+                if (patternFinder == null)
+                {
+                    ret = new PatternResult();
+                }
+                else if (!subPatternInfo.IsActivated)
                 {
                     _logger.I(string.Format("{0} : NOT activated", subPatternInfo), "FindPatternBlock");
                     ret = patternFinder.GetNotFoundPatternResult();
@@ -585,7 +590,8 @@ namespace VisionCommon
 
                         PatternInfo subInfo = GetPatternInfo(subPatternIndex);
 
-                        List<PatternInfo> mainSubPatterns2 = GetMainSubPatterns(subInfo);
+                        // A member id with no pattern has nothing to search, so it stays not found.
+                        List<PatternInfo> mainSubPatterns2 = subInfo == null ? new List<PatternInfo>() : GetMainSubPatterns(subInfo);
 
                         PatternResult subPatternResult = new PatternResult();
 

@@ -42,7 +42,7 @@ namespace VisionCommon
                 {
                     var ingredientItem = ingredient.IngredientItem(activatedItemName);
 
-                    ingredient.SaveIngredient(VisionKeys.VisionRecipeKey, ingredientItem);
+                    ingredient.SaveIngredient(activatedItemName, ingredientItem);
                 }
                 else
                 {

@@ -110,8 +110,8 @@ namespace VisionCommon
         public eAttachInspFovType AttachInspFovType { get; set; }
 
         /// <summary>
-        /// The converter rewrites the items in place when it shows them, so display in micrometre
-        /// mode changes the stored values.
+        /// In micrometre mode the converter shows scaled copies, so the stored values stay in
+        /// millimetres.
         /// </summary>
         [Converter(typeof(CoordUnitAttachInspParamsConverter))]
         public ObservableCollection<AttachInspParam> AttachInspParams { get; set; } = new ObservableCollection<AttachInspParam>();

@@ -232,16 +232,13 @@ namespace Aurora.Api
         }
 
         /// <summary>
-        /// Writes the item under the name it is held by, the activated name when it is not held.
+        /// Writes the item to this ingredient's file of the given item name.
         /// </summary>
-        public int SaveIngredient(string key, object item)
+        public int SaveIngredient(string itemName, object item)
         {
-            if (item == null)
+            if (item == null || itemName == null)
                 return -1;
-            string itemName = _items.FirstOrDefault(pair => ReferenceEquals(pair.Value, item)).Key ?? _activatedItem;
-            if (itemName == null)
-                return -1;
-            ItemFile.Save(GetItemPath(key, itemName), item);
+            ItemFile.Save(GetItemPath(Key, itemName), item);
             return 0;
         }
 

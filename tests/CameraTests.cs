@@ -24,6 +24,7 @@ namespace VisionCommon.Tests
         {
             var config = Config(2000, 1000, 0.5, 0.8);
             config.SetupDirection = new SetupDirection { RotationX = 90, FlipY = eFlipY.True, DirectionT = eDirection.Minus };
+            config.CamModel = eCamModel.Line;
             config.ChildImage.ChildBufRowCols.Add(new ChildBufRowCol { PosIdx = 1 });
 
             var clone = config.Clone();
@@ -33,6 +34,7 @@ namespace VisionCommon.Tests
             Assert.Equal(config.SetupDirection.ToCoordSystem(), clone.SetupDirection.ToCoordSystem());
             Assert.Equal(config.SetupDirection.ToCoordSystem(), copy.SetupDirection.ToCoordSystem());
             Assert.Equal(0.8, copy.ImageSizeRatioY);
+            Assert.Equal((eCamModel.Line, eCamModel.Line), (clone.CamModel, copy.CamModel));
             // Deep copy: editing the clone's cell leaves the source alone.
             clone.ChildImage.ChildBufRowCols[0].PosIdx = 7;
             Assert.Equal(1, config.ChildImage.ChildBufRowCols[0].PosIdx);

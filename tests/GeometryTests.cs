@@ -45,6 +45,7 @@ namespace VisionCommon.Tests
             Assert.Throws<PointTypeMismatchException>(() => DoublePoint.GetCentroid(new List<DoublePoint> { new MotionPoint(0, 0), new StaticPoint(3, 0) }));
             Assert.Throws<PointTypeMismatchException>(() => MathUtil.CalculateDistance(new StaticPoint(0, 0), new ImagePoint(3, 4)));
             Assert.False(new ImagePoint(1, 2) == new StaticPoint(1, 2));
+            Assert.False(new ImagePoint(1, 2).Equals(null));
         }
 
         [Fact]

@@ -197,6 +197,10 @@ namespace VisionCommon.Tests
             var members = (List<PatternResult>)ret.MoreInfo;
             Assert.Equal(members.Sum(r => r.TactTimeInMilliSec), ret.TactTimeInMilliSec, 9);
             Assert.Equal(18.0, agent.Find(width, image, display).MoreInfo);
+            // A member id that was never created, and a block whose finder failed to load.
+            Assert.Equal(eFoundStatus.NotFound, agent.Find(AddBlock(agent, 7, ePatternType.LineIntersection, 1, 9), image, display).Status);
+            agent.GetPatterns()[width] = null;
+            Assert.Equal(eFoundStatus.NotFound, agent.Find(width, image, display).Status);
 
             cross.IsActivated = false;
             ret = agent.Find(cross, image, display);

@@ -44,7 +44,9 @@ namespace VisionCommon.Tests
             var (fovAgent, fovFinder) = Agent();
             FovPatternAgentManager.SetAgent(subSys, fovAgent);
             Assert.Same(fovAgent, FovPatternAgentManager.GetAgent(PatternEnv.Fov2.ToSubSysInfo()));
-            FovPatternAgentManager.DeleteUnusedAgent(new List<SubSysInfo>());
+            // The caller walks a copy, so the registry may change meanwhile.
+            foreach (var pair in FovPatternAgentManager.GetAgents())
+                FovPatternAgentManager.DeleteUnusedAgent(new List<SubSysInfo>());
             Assert.True(fovFinder.Disposed);
             Assert.True(FovPatternAgentManager.IsNewSubSysInfo(subSys));
 
