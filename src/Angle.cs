@@ -152,8 +152,8 @@ namespace VisionCommon
         {
             Angle angle = obj as Angle;
             // Equality within 1e-8 degrees; 0 and 360 are not equal. A non-Angle or null argument
-            // throws.
-            return MathUtil.Equals(Degree, angle.Degree, 1e-8);
+            // is not equal.
+            return angle != null && MathUtil.Equals(Degree, angle.Degree, 1e-8);
         }
 
         public override string ToString()

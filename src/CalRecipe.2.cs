@@ -284,10 +284,8 @@ namespace VisionCommon
         public void CopyTo(SubSysSetupRecipe target)
         {
             target.CalSetupRecipe = this.CalSetupRecipe.Clone();
-            // CenterTuningRecipe may be null. In that case the target keeps whatever value it
-            // already had and is not cleared.
-            if (this.CenterTuningRecipe != null)
-                target.CenterTuningRecipe = this.CenterTuningRecipe.Clone();
+            // CenterTuningRecipe may be null; the target then gets null too.
+            target.CenterTuningRecipe = this.CenterTuningRecipe?.Clone();
         }
     }
 

@@ -18,14 +18,12 @@ namespace VisionCommon
         {
             try
             {
-                // This check and the Add sit outside the lock, so two threads adding the same new
-                // type can race; the catch logs the resulting exception.
-                if (_CameraDisplays.ContainsKey(displayType) == false)
-                {
-                    _CameraDisplays.Add(displayType, new Dictionary<FovInfo, ICameraDisplay>());
-                }
                 lock (_Lock)
                 {
+                    if (_CameraDisplays.ContainsKey(displayType) == false)
+                    {
+                        _CameraDisplays.Add(displayType, new Dictionary<FovInfo, ICameraDisplay>());
+                    }
                     // A later SetDisplay for the same type and FOV replaces the earlier display.
                     _CameraDisplays[displayType][fovInfo] = cameraDisplay;
                 }

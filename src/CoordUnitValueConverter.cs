@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using System.Windows.Data;
 
 namespace VisionCommon
@@ -34,14 +35,13 @@ namespace VisionCommon
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // A null value throws here. Text that does not parse as a number becomes 0 and does
-            // not raise a binding error.
+            // A null value throws here. Text that does not parse as a number leaves the stored
+            // value as it is and shows a binding error.
             string stringValue = value.ToString();
             double result = 0;
             if (!double.TryParse(stringValue, out result))
             {
-                // Returns a boxed int 0, not a double.
-                return 0;
+                return DependencyProperty.UnsetValue;
             }
 
             // Stored values stay in millimetres. In micrometre mode an entry of 1500 goes back as

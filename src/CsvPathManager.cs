@@ -184,10 +184,11 @@ namespace VisionCommon
         {
             try
             {
-                // DateTime.Now is read twice, so the date and time parts can come from different
-                // seconds or days around midnight. Example result: "240615_093012_name".
-                var datePart = DateTime.Now.ToString("yyMMdd");
-                var timePart = DateTime.Now.ToString("HHmmss");
+                // DateTime.Now is read once, so both parts name the same moment. Example result:
+                // "240615_093012_name".
+                var now = DateTime.Now;
+                var datePart = now.ToString("yyMMdd");
+                var timePart = now.ToString("HHmmss");
 
                 return datePart + "_" + timePart + "_" + fileName;
             }

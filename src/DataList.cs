@@ -37,7 +37,7 @@ namespace VisionCommon
         /// </summary>
         public List<object> GetDataList(int lastDataCnt)
         {
-            if (lastDataCnt == 0 || lastDataCnt > _DataList.Count)
+            if (lastDataCnt == 0 || _DataList == null || lastDataCnt > _DataList.Count)
                 return this._DataList;
 
             return this._DataList.Skip(this._DataList.Count - lastDataCnt).Take(lastDataCnt).ToList();

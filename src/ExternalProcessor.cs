@@ -78,6 +78,7 @@ namespace VisionCommon
         {
             _Logger.FuncI("External process exited.");
             ExeExited?.Invoke();
+            (sender as Process)?.Dispose();
         }
     }
 }

@@ -101,9 +101,8 @@ namespace VisionCommon
                 }
                 return returnVal;
             }
-            // An empty list falls back to the reference hash, so two distinct empty LightInfo
-            // objects can hash differently while Equals calls them equal.
-            return base.GetHashCode();
+            // All empty LightInfo objects are equal, so they share one hash.
+            return 0;
         }
 
         public override string ToString()

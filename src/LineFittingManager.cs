@@ -16,7 +16,7 @@ namespace VisionCommon
         private static readonly object LockThis = new object();
 
         /// <summary>
-        /// Nested by subsystem, then view, then line direction; writes to it are guarded by
+        /// Nested by subsystem, then view, then line direction; reads and writes are guarded by
         /// LockThis.
         /// </summary>
         private static Dictionary<SubSysInfo, Dictionary<FovInfo, Dictionary<eLineDirection, StaticPoint>>> _LineCenterPoints = new Dictionary<SubSysInfo, Dictionary<FovInfo, Dictionary<eLineDirection, StaticPoint>>>();
@@ -43,45 +43,51 @@ namespace VisionCommon
         }
 
         /// <summary>
-        /// This reads without taking the lock and returns null, with a log entry, when any of the
-        /// three levels is missing.
+        /// This reads under the lock and returns null, with a log entry, when any of the three
+        /// levels is missing.
         /// </summary>
         public static StaticPoint GetLineCenterPoint(FovInfo fovInfo, eLineDirection lineType)
         {
-            var subSysInfo = fovInfo.ToSubSysInfo();
-
-            if (_LineCenterPoints.ContainsKey(subSysInfo))
+            lock (LockThis)
             {
-                if (_LineCenterPoints[subSysInfo].ContainsKey(fovInfo))
+                var subSysInfo = fovInfo.ToSubSysInfo();
+
+                if (_LineCenterPoints.ContainsKey(subSysInfo))
                 {
-                    if (_LineCenterPoints[subSysInfo][fovInfo].ContainsKey(lineType))
+                    if (_LineCenterPoints[subSysInfo].ContainsKey(fovInfo))
                     {
-                        return _LineCenterPoints[subSysInfo][fovInfo][lineType];
+                        if (_LineCenterPoints[subSysInfo][fovInfo].ContainsKey(lineType))
+                        {
+                            return _LineCenterPoints[subSysInfo][fovInfo][lineType];
+                        }
+                        else
+                        {
+                            _Logger.FuncE($"_LineCenterPoints of [{fovInfo}] of [{subSysInfo}] contains not key [lineType : {lineType}]", "GetLineCenterPoint");
+                        }
                     }
                     else
                     {
-                        _Logger.FuncE($"_LineCenterPoints of [{fovInfo}] of [{subSysInfo}] contains not key [lineType : {lineType}]", "GetLineCenterPoint");
+                        _Logger.FuncE($"_LineCenterPoints of [{subSysInfo}] contains not key [fovInfo : {fovInfo}]", "GetLineCenterPoint");
                     }
                 }
                 else
                 {
-                    _Logger.FuncE($"_LineCenterPoints of [{subSysInfo}] contains not key [fovInfo : {fovInfo}]", "GetLineCenterPoint");
+                    _Logger.FuncE($"_LineCenterPoints contains not key [subSysInfo : {subSysInfo}]", "GetLineCenterPoint");
                 }
-            }
-            else
-            {
-                _Logger.FuncE($"_LineCenterPoints contains not key [subSysInfo : {subSysInfo}]", "GetLineCenterPoint");
-            }
 
-            return null;
+                return null;
+            }
         }
 
         /// <summary>
-        /// This throws if the subsystem was never stored, and it does not take the lock.
+        /// This throws if the subsystem was never stored.
         /// </summary>
         public static void ClearLineCenterPoints(SubSysInfo subSysInfo)
         {
-            _LineCenterPoints[subSysInfo].Clear();
+            lock (LockThis)
+            {
+                _LineCenterPoints[subSysInfo].Clear();
+            }
         }
 
         /// <summary>

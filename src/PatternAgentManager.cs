@@ -43,11 +43,14 @@ namespace VisionCommon
             return null;
         }
 
+        /// <summary>
+        /// A copy taken under the lock, so callers can walk it while the registry changes.
+        /// </summary>
         public static Dictionary<FovInfo, PatternAgentBase> GetAgents()
         {
             lock (_lock)
             {
-                return _PatternAgents;
+                return new Dictionary<FovInfo, PatternAgentBase>(_PatternAgents);
             }
         }
 

@@ -52,8 +52,9 @@ namespace VisionCommon
                         continue;
 
                     // The backup is written before the main file is overwritten, so the pre-update
-                    // content survives a failed save.
-                    SaveBackupFile(recipe, version, dir);
+                    // content survives a failed save; without a backup the file is left as it is.
+                    if (SaveBackupFile(recipe, version, dir) != 0)
+                        continue;
 
                     SaveUpdateFile(transformed, dir);
                 }
@@ -197,9 +198,7 @@ namespace VisionCommon
 
         private static int SaveBackupFile(JToken machineRecipeOriginal, double machineRecipeVersion, string recipeDir)
         {
-            // "hh" is a 12-hour clock with no AM/PM marker, so backups taken 12 hours apart on the
-            // same day get the same name.
-            string nowString = DateTime.Now.ToString("yyyyMMdd_hhmmss");
+            string nowString = DateTime.Now.ToString("yyyyMMdd_HHmmss");
             string filename = string.Format("{0}_{1}_v{2}.json", VisionKeys.VisionRecipeKey, nowString, machineRecipeVersion);
             string path = System.IO.Path.Combine(recipeDir, filename);
             

@@ -87,7 +87,7 @@ namespace VisionCommon
         {
             using (Graphics g = Graphics.FromImage(dst))
             {
-                g.DrawImage(src, destOffsetX, destOffsetY);
+                g.DrawImage(src, destOffsetX, destOffsetY, src.Width, src.Height);
             }
         }
 

@@ -84,7 +84,9 @@ namespace VisionCommon
             if (cameraDisplay == null)
                 return;
 
-            cameraDisplay.FitImage(this._CamDev.GetImageSize());
+            // With no camera device there is no image size to fit to.
+            if (this._CamDev != null)
+                cameraDisplay.FitImage(this._CamDev.GetImageSize());
             cameraDisplay.ClearMeasureGraphics(eGraphicToClear.ALL);
         }
 

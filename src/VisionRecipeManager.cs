@@ -526,9 +526,8 @@ namespace VisionCommon
         }
 
         /// <summary>
-        /// Starts from Fov1 and keeps the entry with the highest FovId. If Fov1 is missing,
-        /// maxFovInfo is null and the first comparison throws. The same happens if fovInfos is
-        /// null.
+        /// Starts from Fov1, or the first entry if Fov1 is missing, and keeps the entry with the
+        /// highest FovId. If fovInfos is null, the foreach throws.
         /// </summary>
         public static FovInfo GetLastFovInfo(SubSysInfo subSysInfo)
         {
@@ -537,7 +536,7 @@ namespace VisionCommon
 
             foreach(var fovInfo in fovInfos)
             {
-                if(maxFovInfo.FovId < fovInfo.FovId)
+                if(maxFovInfo == null || maxFovInfo.FovId < fovInfo.FovId)
                 {
                     maxFovInfo = fovInfo;
                 }

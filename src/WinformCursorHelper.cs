@@ -17,8 +17,9 @@ namespace VisionCommon
     {
         public static Cursor CreateRectCursor(Brush brush, Pen pen, Size size)
         {
-            // The HICON from GetHicon and the intermediate bitmap are never released here.
-            return new Cursor(CreateRectBitmap(brush, pen, size).GetHicon());
+            // The HICON from GetHicon stays with the cursor and is not released here.
+            using (Bitmap bitmap = CreateRectBitmap(brush, pen, size))
+                return new Cursor(bitmap.GetHicon());
         }
 
         /// <summary>
@@ -45,9 +46,10 @@ namespace VisionCommon
                 PngBitmapEncoder encoder = new PngBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(renderTargetBitmap));
                 encoder.Save(outStream);
-                // GDI+ needs the stream kept alive for the Bitmap's lifetime; disposing the stream
-                // here is tolerated only because a PNG is decoded eagerly.
-                bitmap = new Bitmap(outStream);
+                // GDI+ needs the stream kept alive for a Bitmap read from it, so a copy that does
+                // not depend on the stream is returned.
+                using (Bitmap decoded = new Bitmap(outStream))
+                    bitmap = new Bitmap(decoded);
             }
             return bitmap;
         }
