@@ -47,7 +47,7 @@ namespace VisionCommon
 
                     // The target version is always 0.1, and the swVersion argument is ignored
                     // inside Update.
-                    int ret = Update(transformed, version, 0.1, updaters);
+                    int ret = Update(transformed, version, VisionDef.RECIPE_VERSION_CURRENT, updaters);
                     if (ret != 0)
                         continue;
 
@@ -69,7 +69,7 @@ namespace VisionCommon
         private static List<Updater> GetRecipeUpdaters()
         {
             List<Updater> updaters = new List<Updater>();
-            Type type = typeof(Updater);
+            Type updaterType = typeof(Updater);
             Type[] asmTypes;
             try
             {
@@ -85,7 +85,7 @@ namespace VisionCommon
             {
                 // IsSubclassOf, unlike IsAssignableFrom, does not load the fields of the types
                 // that hold WPF controls.
-                if (t.IsSubclassOf(type))
+                if (t.IsSubclassOf(updaterType))
                 {
                     var constructorInfo = t.GetConstructor(new Type[] { });
                     if (constructorInfo != null)
@@ -100,12 +100,12 @@ namespace VisionCommon
         private static void SetInitialVersion(JToken machineRecipe)
         {
             if (GetRecipeVersion(machineRecipe) == 0.0)
-                SetRecipeVersion(machineRecipe, 0.1);
+                SetRecipeVersion(machineRecipe, VisionDef.RECIPE_VERSION_INITIAL);
         }
 
         private static bool IsUpdatable(double machineRecipeVersion)
         {
-            return !MathUtil.Equals(machineRecipeVersion, 0.1, 0.01);
+            return !MathUtil.Equals(machineRecipeVersion, VisionDef.RECIPE_VERSION_CURRENT, 0.01);
         }
 
         private static double GetRecipeVersion(JToken machineRecipe)
@@ -150,19 +150,19 @@ namespace VisionCommon
 
         private static int Update(JToken machineRecipe, double machineRecipeVersion, double swVersion, List<Updater> updaters)
         {
-            if (machineRecipeVersion < 0.1) // Upgrade
+            if (machineRecipeVersion < VisionDef.RECIPE_VERSION_CURRENT) // Upgrade
             {
-                return Upgrade(machineRecipe, machineRecipeVersion, 0.1, updaters);
+                return Upgrade(machineRecipe, machineRecipeVersion, VisionDef.RECIPE_VERSION_CURRENT, updaters);
             }
-            else if (0.1 < machineRecipeVersion) // Downgrade
+            else if (VisionDef.RECIPE_VERSION_CURRENT < machineRecipeVersion) // Downgrade
             {
-                return Downgrade(machineRecipe, machineRecipeVersion, 0.1, updaters);
+                return Downgrade(machineRecipe, machineRecipeVersion, VisionDef.RECIPE_VERSION_CURRENT, updaters);
             }
 
             return -1000000;
         }
 
-        private static int Upgrade(JToken machineRecipeOriginal, double machineRecipeVersion, double swVersion, List<Updater> updaters)
+        private static int Upgrade(JToken machineRecipe, double machineRecipeVersion, double swVersion, List<Updater> updaters)
         {            
             // The loop steps in 0.1 increments of double, so the exact values carry rounding
             // error; SetRecipeVersion rounds what gets stored.
@@ -173,25 +173,25 @@ namespace VisionCommon
                 {
                     // Every updater sees every step, and each one must ignore version pairs it
                     // does not handle.
-                    updater.Update(machineRecipeOriginal, version, next);
+                    updater.Update(machineRecipe, version, next);
                 }
 
-                SetRecipeVersion(machineRecipeOriginal, next);
+                SetRecipeVersion(machineRecipe, next);
             }
             return 0;
         }
 
-        private static int Downgrade(JToken machineRecipeOriginal, double machineRecipeVersion, double swVersion, List<Updater> updaters)
+        private static int Downgrade(JToken machineRecipe, double machineRecipeVersion, double swVersion, List<Updater> updaters)
         {
             for (double version = machineRecipeVersion; swVersion < version; version = Math.Round(version - 0.1, 1))
             {
                 double next = version - 0.1;
                 foreach (Updater updater in updaters)
                 {
-                    updater.Update(machineRecipeOriginal, version, next);
+                    updater.Update(machineRecipe, version, next);
                 }
 
-                SetRecipeVersion(machineRecipeOriginal, next);
+                SetRecipeVersion(machineRecipe, next);
             }
             return 0;
         }
@@ -202,16 +202,14 @@ namespace VisionCommon
             string filename = string.Format("{0}_{1}_v{2}.json", VisionKeys.VisionRecipeKey, nowString, machineRecipeVersion);
             string path = System.IO.Path.Combine(recipeDir, filename);
             
-            var result = JsonManager.SaveToFile(machineRecipeOriginal, path);
-            return result;
+            return JsonManager.SaveToFile(machineRecipeOriginal, path);
         }
 
         private static int SaveUpdateFile(JToken machineRecipe, string recipeDir)
         {
             string filename = VisionKeys.VisionRecipeKey + ".json";
             string path = System.IO.Path.Combine(recipeDir, filename);
-            var result = JsonManager.SaveToFile(machineRecipe, path);            
-            return result;
+            return JsonManager.SaveToFile(machineRecipe, path);
         }
     }
 }

@@ -147,7 +147,7 @@ namespace VisionCommon
         #region ✨ PRIVATE METHOD ✨  
         static List<string> GetRecipeDirectories()
         {
-            string _recipe_path = Path.Combine(ApplicationExt.DataPath, "_config_recipe");
+            string _recipe_path = Path.Combine(ApplicationExt.DataPath, PatternConstants.DIR_NAME_CONFIG_RECIPE);
             List<string> _dirs_recipe = new List<string>();
 
             // The recipe folders come from the names listed in recipes.json, not from what exists
@@ -174,16 +174,16 @@ namespace VisionCommon
 
         static List<string> GetModelDirectories()
         {
-            string _model_path = Path.Combine(ApplicationExt.DataPath, "_config_model");
+            string _model_path = Path.Combine(ApplicationExt.DataPath, PatternConstants.DIR_NAME_CONFIG_MODEL);
 
             List<string> _dirs_model = new List<string>();
             // Only model folders that hold the vision recipe json file are returned.
-            var modelNames = Directory.GetDirectories(_model_path);
-            foreach (var modelName in modelNames)
+            var modelDirPaths = Directory.GetDirectories(_model_path);
+            foreach (var modelDirPath in modelDirPaths)
             {
-                if (File.Exists(Path.Combine(modelName, string.Concat(VisionKeys.VisionRecipeKey, ".json"))))
+                if (File.Exists(Path.Combine(modelDirPath, string.Concat(VisionKeys.VisionRecipeKey, ".json"))))
                 {
-                    _dirs_model.Add(modelName);
+                    _dirs_model.Add(modelDirPath);
                 }
             }
 

@@ -15,23 +15,21 @@ namespace VisionCommon
 
         protected override int Upgrade(JToken machineToken)
         {
-            return update(KEY_LOW_VERSION, KEY_HIGH_VERSION, machineToken, "Upgrade");
+            return RenameKey(KEY_LOW_VERSION, KEY_HIGH_VERSION, machineToken, "Upgrade");
         }
         protected override int Downgrade(JToken machineToken)
         {
-            return update(KEY_HIGH_VERSION, KEY_LOW_VERSION, machineToken, "Downgrade");
+            return RenameKey(KEY_HIGH_VERSION, KEY_LOW_VERSION, machineToken, "Downgrade");
         }
 
         /// <summary>
         /// Same rename as the 02_03 updater, but applied to the unit recipe level instead of the
         /// subsystem level.
         /// </summary>
-        private int update(string keyfrom, string keyTo, JToken machineToken, string funcName)
+        private int RenameKey(string keyFrom, string keyTo, JToken machineToken, string funcName)
         {
             _logger.FuncI(string.Empty, funcName);
 
-            string keyUpgradeFrom = keyfrom;
-            string upGradeTo = keyTo;
             var tokenList = new System.Collections.Generic.List<JToken>();
             try
             {
@@ -41,27 +39,27 @@ namespace VisionCommon
                 {
                     // Matches are collected first. Removing properties during this enumeration
                     // would invalidate it.
-                    foreach (var _jtoken in unitRecipe)
+                    foreach (var jtoken in unitRecipe)
                     {
-                        if (RecipeUpdaterUtil.KeyEquals(_jtoken, keyUpgradeFrom))
+                        if (RecipeUpdaterUtil.KeyEquals(jtoken, keyFrom))
                         {
-                            tokenList.Add(_jtoken);
+                            tokenList.Add(jtoken);
                         }
                     }
                 }
 
-                foreach (var _jtoken in tokenList)
+                foreach (var jtoken in tokenList)
                 {
                     // Looks the property up by name on its parent object. The value is converted
                     // to a string.
-                    var keyToken = ((JToken)_jtoken.Parent).SelectToken(keyUpgradeFrom);
+                    var keyToken = jtoken.Parent.SelectToken(keyFrom);
                     if (keyToken != null)
                     {
                         var value = keyToken.Value<string>();
                         // Inserting before removing keeps the renamed key at the old key's
                         // position.
-                        _jtoken.AddBeforeSelf(new JProperty(upGradeTo, value));
-                        _jtoken.Remove();
+                        jtoken.AddBeforeSelf(new JProperty(keyTo, value));
+                        jtoken.Remove();
                     }
                 }
             }

@@ -15,23 +15,21 @@ namespace VisionCommon
 
         protected override int Upgrade(JToken machineToken)
         {
-            return update(KEY_LOW_VERSION, KEY_HIGH_VERSION, machineToken, "Upgrade");
+            return RenameKey(KEY_LOW_VERSION, KEY_HIGH_VERSION, machineToken, "Upgrade");
         }
         protected override int Downgrade(JToken machineToken)
         {
-            return update(KEY_HIGH_VERSION, KEY_LOW_VERSION, machineToken, "Downgrade");
+            return RenameKey(KEY_HIGH_VERSION, KEY_LOW_VERSION, machineToken, "Downgrade");
         }
 
         /// <summary>
-        /// Renames the keyfrom property to keyTo in every subsystem recipe, keeping the same
+        /// Renames the keyFrom property to keyTo in every subsystem recipe, keeping the same
         /// position among the object's properties.
         /// </summary>
-        private int update(string keyfrom, string keyTo, JToken machineToken, string funcName)
+        private int RenameKey(string keyFrom, string keyTo, JToken machineToken, string funcName)
         {
             _logger.FuncI(string.Empty, funcName);
 
-            string keyUpgradeFrom = keyfrom;
-            string upGradeTo = keyTo;
             var tokenList = new System.Collections.Generic.List<JToken>();
             try
             {
@@ -42,27 +40,27 @@ namespace VisionCommon
                     // Matches are only collected here. The tree is changed in a later pass,
                     // because removing properties while enumerating them would break the
                     // enumeration.
-                    foreach (var _jtoken in subSysRecipe)
+                    foreach (var jtoken in subSysRecipe)
                     {
-                        if (RecipeUpdaterUtil.KeyEquals(_jtoken, keyUpgradeFrom))
+                        if (RecipeUpdaterUtil.KeyEquals(jtoken, keyFrom))
                         {
-                            tokenList.Add(_jtoken);
+                            tokenList.Add(jtoken);
                         }
                     }
                 }
 
-                foreach (var _jtoken in tokenList)
+                foreach (var jtoken in tokenList)
                 {
                     // The value is read by name from the owning object, so the renamed property
                     // keeps it, but only as a string.
-                    var keyToken = ((JToken)_jtoken.Parent).SelectToken(keyUpgradeFrom);
+                    var keyToken = jtoken.Parent.SelectToken(keyFrom);
                     if (keyToken != null)
                     {
                         var value = keyToken.Value<string>();
                         // The new property is inserted before the old one is removed, so its place
                         // in the object does not shift.
-                        _jtoken.AddBeforeSelf(new JProperty(upGradeTo, value));
-                        _jtoken.Remove();
+                        jtoken.AddBeforeSelf(new JProperty(keyTo, value));
+                        jtoken.Remove();
                     }
                 }
             }
