@@ -23,7 +23,7 @@ namespace VisionCommon
         }
 
         /// <summary>
-        /// Camera 2, pattern 5, sub 3 gives "2_5_3"; used as the full id and for equality.
+        /// Camera id value 2 (CAM3), pattern 5, sub 3 gives "2_5_3"; used as the full id and for equality.
         /// </summary>
         public override string ToString()
         {

@@ -99,12 +99,12 @@ namespace VisionCommon
         /// </summary>
         public override bool IsMainPattern(string idPrefix)
         {
-            return (GetFullId().StartsWith(idPrefix) && PatternIndex.PatternSubId == 0);
+            return (GetFullId().StartsWith(idPrefix) && PatternIndex.PatternSubId == PatternConstants.MAIN_PATTERN_INDEX);
         }
 
         public override bool IsSubPattern(string idPrefix)
         {
-            return (GetFullId().StartsWith(idPrefix) && PatternIndex.PatternSubId != 0);
+            return (GetFullId().StartsWith(idPrefix) && PatternIndex.PatternSubId != PatternConstants.MAIN_PATTERN_INDEX);
         }
 
         /// <summary>

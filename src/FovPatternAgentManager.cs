@@ -48,7 +48,7 @@ namespace VisionCommon
         }
 
         /// <summary>
-        /// Unlike the camera manager, this always checks every key, whatever the list sizes.
+        /// Every registered key is checked, whatever the list sizes.
         /// </summary>
         public static void DeleteUnusedAgent(List<SubSysInfo> newSubSysInfos)
         {

@@ -86,9 +86,9 @@ namespace VisionCommon
 
         public PatternInfo GetMainPatternInfo(PatternInfo subPatternInfo)
         {
-            PatternIndex mainInfo = subPatternInfo.GetPatternIndex();
+            PatternIndex subPatternIndex = subPatternInfo.GetPatternIndex();
 
-            return GetMainPatternInfo(mainInfo);
+            return GetMainPatternInfo(subPatternIndex);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace VisionCommon
         {
             PatternIndex mainPatternIndex = subPatternIndex.Clone() as PatternIndex;
 
-            mainPatternIndex.PatternSubId = 0;
+            mainPatternIndex.PatternSubId = PatternConstants.MAIN_PATTERN_INDEX;
 
             return GetPatternInfo(mainPatternIndex);
         }
@@ -198,14 +198,12 @@ namespace VisionCommon
         {
             try
             {
-                List<KeyValuePair<PatternInfo, IPatternFinder>> pis =
+                List<KeyValuePair<PatternInfo, IPatternFinder>> matches =
                     GetPatterns().Where(pi => pi.Key.GetFullId().Equals(patternIndex.GetFullId())).ToList();
 
-                if (pis.Count > 0)
+                if (matches.Count > 0)
                 {
-                    var item = pis[0];
-
-                    return item.Key;
+                    return matches[0].Key;
                 }
             }
             catch (Exception e)
@@ -576,7 +574,7 @@ namespace VisionCommon
                 {
                     IPatternBlock patternBlock = patternFinder as IPatternBlock;
 
-                    List<PatternResult> subPatternResults = new List<PatternResult>();
+                    List<PatternResult> memberResults = new List<PatternResult>();
 
                     double totalTactTimeInMilliSec = 0;
 
@@ -584,33 +582,33 @@ namespace VisionCommon
                     {
                         // The member index is cloned from the block's index with only PatternId
                         // changed, so the block's own index is left untouched.
-                        PatternIndex subPatternIndex = patternInfo.GetPatternIndex().Clone() as PatternIndex;
+                        PatternIndex memberIndex = patternInfo.GetPatternIndex().Clone() as PatternIndex;
 
-                        subPatternIndex.PatternId = patternId;
+                        memberIndex.PatternId = patternId;
 
-                        PatternInfo subInfo = GetPatternInfo(subPatternIndex);
+                        PatternInfo memberInfo = GetPatternInfo(memberIndex);
 
                         // A member id with no pattern has nothing to search, so it stays not found.
-                        List<PatternInfo> mainSubPatterns2 = subInfo == null ? new List<PatternInfo>() : GetMainSubPatterns(subInfo);
+                        List<PatternInfo> memberPatterns = memberInfo == null ? new List<PatternInfo>() : GetMainSubPatterns(memberInfo);
 
-                        PatternResult subPatternResult = new PatternResult();
+                        PatternResult memberResult = new PatternResult();
 
-                        foreach (var subPatternInfo2 in mainSubPatterns2)
+                        foreach (var memberPatternInfo in memberPatterns)
                         {
-                            subPatternResult = FindPattern(subPatternInfo2, image, cameraDisplay, fixtureResult);
+                            memberResult = FindPattern(memberPatternInfo, image, cameraDisplay, fixtureResult);
 
-                            if (subPatternResult.Status == eFoundStatus.FoundOK)
+                            if (memberResult.Status == eFoundStatus.FoundOK)
                             {
                                 break;
                             }
                         }
 
-                        subPatternResults.Add(subPatternResult);
+                        memberResults.Add(memberResult);
 
-                        totalTactTimeInMilliSec += subPatternResult.TactTimeInMilliSec;
+                        totalTactTimeInMilliSec += memberResult.TactTimeInMilliSec;
                     }
 
-                    ret = patternBlock.Find(subPatternResults);
+                    ret = patternBlock.Find(memberResults);
 
                     ret.TactTimeInMilliSec = totalTactTimeInMilliSec;
                 }
@@ -809,9 +807,9 @@ namespace VisionCommon
                 Directory.CreateDirectory(dirPath);
             }
 
-            using (FileStream str = File.Create(filePath))
+            using (FileStream fileStream = File.Create(filePath))
             {
-                using (StreamWriter sw = new StreamWriter(str))
+                using (StreamWriter sw = new StreamWriter(fileStream))
                 using (JsonTextWriter writer = new JsonTextWriter(sw))
                 {
                     writer.Formatting = Newtonsoft.Json.Formatting.Indented;
@@ -877,22 +875,22 @@ namespace VisionCommon
                 {
                     IPatternBlock patternBlock = _patterns[patternInfo] as IPatternBlock;
 
-                    List<ROI> FindRoiList = new List<ROI>();
+                    List<ROI> memberFindRois = new List<ROI>();
 
                     foreach (int patternId in patternBlock.GetPatternBlockIds())
                     {
-                        PatternIndex subPatternIndex = patternInfo.GetPatternIndex().Clone() as PatternIndex;
+                        PatternIndex memberIndex = patternInfo.GetPatternIndex().Clone() as PatternIndex;
 
-                        subPatternIndex.PatternId = patternId;
+                        memberIndex.PatternId = patternId;
 
-                        PatternInfo subInfo = GetPatternInfo(subPatternIndex);
+                        PatternInfo memberInfo = GetPatternInfo(memberIndex);
 
-                        var findRoi = GetFindROI(subInfo);
+                        var findRoi = GetFindROI(memberInfo);
 
-                        FindRoiList.Add(findRoi);
+                        memberFindRois.Add(findRoi);
                     }
 
-                    return patternBlock.GetThumbnail(FindRoiList);
+                    return patternBlock.GetThumbnail(memberFindRois);
                 }
             }
 

@@ -63,12 +63,12 @@ namespace VisionCommon
             lock (_lock)
             {
                 // Iterates over a copy of the keys because entries are removed inside the loop.
-                foreach (FovInfo keyVal in _PatternAgents.Keys.ToList())
+                foreach (FovInfo fovInfo in _PatternAgents.Keys.ToList())
                 {
-                    if (newFovInfos.Contains(keyVal) == false && _PatternAgents.ContainsKey(keyVal))
+                    if (newFovInfos.Contains(fovInfo) == false && _PatternAgents.ContainsKey(fovInfo))
                     {
-                        _PatternAgents[keyVal].Dispose();
-                        _PatternAgents.Remove(keyVal);
+                        _PatternAgents[fovInfo].Dispose();
+                        _PatternAgents.Remove(fovInfo);
                     }
                 }
             }

@@ -28,7 +28,7 @@ namespace VisionCommon
 
         public static bool IsMainPattern(PatternIndex patternIndex)
         {
-            return patternIndex.PatternSubId == 0;
+            return patternIndex.PatternSubId == MAIN_PATTERN_INDEX;
         }
 
         public static bool IsSubPattern(PatternIndex patternIndex)
@@ -88,12 +88,12 @@ namespace VisionCommon
         /// </summary>
         public static string GetCurrentRecipeFilePath()
         {
-            var VisionSetting = VisionSettingManager.VisionSetting;
-            if (VisionSetting.RecipeModelType == eRecipeModelType.AuroraModel)
+            var visionSetting = VisionSettingManager.VisionSetting;
+            if (visionSetting.RecipeModelType == eRecipeModelType.AuroraModel)
             {
                 return PatternConstants.GetModelFilePath(((IRecipeEntry)VisionEnv.AuroraEnv.RecipeManager).ActivatedModelName());
             }
-            else if (VisionSetting.RecipeModelType == eRecipeModelType.AuroraIngredient)
+            else if (visionSetting.RecipeModelType == eRecipeModelType.AuroraIngredient)
                 return PatternConstants.GetIngredientFilePath(VisionKeys.VisionRecipeKey);
 
             return PatternConstants.GetRecipeFilePath(PatternConstants.GetCurrentRecipeName());

@@ -108,7 +108,7 @@ namespace VisionCommon
         /// </summary>
         public bool IsMainPattern(string idPrefix)
         {
-            return (this.GetFullId().StartsWith(idPrefix) == true && this.PatternIndex.PatternSubId == 0);
+            return (this.GetFullId().StartsWith(idPrefix) == true && this.PatternIndex.PatternSubId == PatternConstants.MAIN_PATTERN_INDEX);
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace VisionCommon
         /// </summary>
         public bool IsSubPattern(string idPrefix)
         {
-            return (this.GetFullId().StartsWith(idPrefix) == true && this.PatternIndex.PatternSubId != 0);
+            return (this.GetFullId().StartsWith(idPrefix) == true && this.PatternIndex.PatternSubId != PatternConstants.MAIN_PATTERN_INDEX);
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace VisionCommon
         /// </summary>
         public bool IsRegistered()
         {
-            return (this.PatternType != ePatternType.None) ? true : false;
+            return this.PatternType != ePatternType.None;
         }
 
         /// <summary>

@@ -76,8 +76,7 @@ namespace VisionCommon
             var alignRecipe = VisionRecipeManager.GetAlignRecipe(alignInfo);
 
             var patternAgent = PatternAgentManager.GetAgent(fovInfo);
-            // The last argument selects pattern entry 0.
-            var patternIndex = new PatternIndex(fovInfo, fovRecipe.FovName, procPatternInfo.PatternId, 0);
+            var patternIndex = new PatternIndex(fovInfo, fovRecipe.FovName, procPatternInfo.PatternId, PatternConstants.MAIN_PATTERN_INDEX);
             var patternInfo = patternAgent.GetPatternInfo(patternIndex);
             // The name from the step's pattern entry overrides the name stored with the pattern.
             patternInfo.PatternName = procPatternInfo.PatternName;
@@ -121,7 +120,7 @@ namespace VisionCommon
             else
             {
                 // Swing alternates direction and grows each time: with step 10 and start 100,
-                // count 1 gives 90, count 2 gives 120.
+                // count 1 gives 90, and count 2 from there gives 110.
                 int multiply = (curLightRetryCnt % 2 == 0) ? 1 : -1;
                 // Swing adds to the current value, not the original, so the offsets accumulate
                 // across retries.
@@ -129,7 +128,7 @@ namespace VisionCommon
             }
 
             // Light levels are clamped at zero; there is no upper limit here.
-            return (lightValue >= 0) ? lightValue : 0; ;
+            return (lightValue >= 0) ? lightValue : 0;
         }
 
         protected double GetLightRetryValueRatioMode(int curLightRetryCnt, double curLightValue, double originLightValue, LightRetryParams lightRetryParams)

@@ -17,9 +17,7 @@ namespace VisionCommon
             lock (_Lock)
             {
                 var subSeq = seqObj as SubSeqBase;
-                var builder = subSeq.Builder(subSeqName);
-
-                return builder;
+                return subSeq.Builder(subSeqName);
             }
         }
     }
