@@ -25,11 +25,10 @@ namespace VisionCommon
 
         public object Clone()
         {
-            var recipe = new CamRecipe()
+            return new CamRecipe()
             {
                 CamId = this.CamId,
             };
-            return recipe;
         }
     }
 }

@@ -38,8 +38,8 @@ namespace VisionCommon
                     instance.VisionSetup = new DefaultVisionSetup();
                     instance.VisionAlarm = new DefaultVisionAlarm();
                     // The FOV and subsystem managers enumerate VisionRecipeManager when
-                    // constructed, so recipes must be loaded before the first Instance access or
-                    // these maps start empty.
+                    // constructed, so recipes must be loaded before the first Instance access:
+                    // with no recipe the lookups give null and Instance throws.
                     instance.TeachingMotionManager = new DefaultFovMotionManager();
                     instance.AlignMotionManager = new DefaultSubSysMotionManager();
                     instance.PositionManager = new DefaultFovIPositionAdapterManager();

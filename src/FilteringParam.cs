@@ -24,8 +24,8 @@ namespace VisionCommon
         public void CopyTo(FilteringParam target)
         {
             target.Enabled = Enabled;
-            target.Types = Types.ConvertAll(new Converter<eFilteringType, eFilteringType>((s) => { return s; }));
-            target.RepeatCounts = RepeatCounts.ConvertAll(new Converter<int, int>((s) => { return s; }));
+            target.Types = Types.ConvertAll(s => s);
+            target.RepeatCounts = RepeatCounts.ConvertAll(s => s);
         }
 
         object ICloneable.Clone()

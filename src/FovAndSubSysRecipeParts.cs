@@ -250,17 +250,17 @@ namespace VisionCommon
         /// </summary>
         public bool isX()
         {
-            return ((((int)MoveAxis >> 2) % 2) == 1) ? true : false;
+            return (((int)MoveAxis >> 2) % 2) == 1;
         }
 
         public bool isY()
         {
-            return ((((int)MoveAxis >> 1) % 2) == 1) ? true : false;
+            return (((int)MoveAxis >> 1) % 2) == 1;
         }
 
         public bool isT()
         {
-            return ((((int)MoveAxis) % 2) == 1) ? true : false;
+            return ((int)MoveAxis % 2) == 1;
         }
     }
 

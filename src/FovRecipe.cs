@@ -23,11 +23,11 @@ namespace VisionCommon
             if (fovUiPos == eFovUiPos.None)
                 return (-1, -1);
 
-            int col = 5;
-            int row = (int)fovUiPos / col;
-            int position = (int)fovUiPos % col;
+            int colCount = 5;
+            int row = (int)fovUiPos / colCount;
+            int col = (int)fovUiPos % colCount;
 
-            return (row, position);
+            return (row, col);
         }
 
         public FovRecipe Clone()

@@ -20,8 +20,7 @@ namespace VisionCommon
             {
                 if (File.Exists(path))
                 {
-                    string readStr = File.ReadAllText(path);
-                    return JToken.Parse(readStr);
+                    return JToken.Parse(File.ReadAllText(path));
                 }
             }
             catch (Exception ex)

@@ -94,12 +94,12 @@ namespace VisionCommon
             // the order-insensitive Equals.
             if(0 < this.LightParams.Count)
             {
-                int returnVal = this.LightParams[0].GetHashCode();
+                int hash = this.LightParams[0].GetHashCode();
                 for(int i = 1; i < this.LightParams.Count; i++)
                 {
-                    returnVal = returnVal ^ this.LightParams[i].GetHashCode();
+                    hash = hash ^ this.LightParams[i].GetHashCode();
                 }
-                return returnVal;
+                return hash;
             }
             // All empty LightInfo objects are equal, so they share one hash.
             return 0;
@@ -107,12 +107,12 @@ namespace VisionCommon
 
         public override string ToString()
         {
-            string temp = string.Empty;
+            string text = string.Empty;
             foreach (LightParam param in this.LightParams)
             {
-                temp += string.Format("{0}\n", param);
+                text += string.Format("{0}\n", param);
             }
-            return temp;
+            return text;
         }
 
     }

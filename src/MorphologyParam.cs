@@ -26,8 +26,8 @@ namespace VisionCommon
         public void CopyTo(MorphologyParam target)
         {
             target.Enabled = Enabled;
-            target.Types = Types.ConvertAll(new Converter<eMorphologyType, eMorphologyType>((s) => { return s; }));
-            target.RepeatCounts = RepeatCounts.ConvertAll(new Converter<int, int>((s) => { return s; }));
+            target.Types = Types.ConvertAll(s => s);
+            target.RepeatCounts = RepeatCounts.ConvertAll(s => s);
         }
 
         object ICloneable.Clone()

@@ -72,7 +72,7 @@ namespace VisionCommon
                 // The move runs while the lock is held, so a slow move blocks every other motion
                 // call on this manager.
                 return motion.RelMove(delta);
-            };
+            }
         }
 
         public int AbsMove(T info, Position position)

@@ -1,7 +1,7 @@
 namespace VisionCommon
 {
     /// <summary>
-    /// Processing timing. GrabDelay defaults to 50, and the code does not show its unit.
+    /// Processing timing. GrabDelay is in milliseconds and defaults to 50.
     /// </summary>
     public class ProcRecipe
     {

@@ -68,14 +68,14 @@ namespace VisionCommon
                 else if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove)
                 {
                     int idx = 0;
-                    foreach (FovRecipe fr in collection)
+                    foreach (FovRecipe fovRecipe in collection)
                     {
                         if (idx == 4) break;
 
-                        fr.FovId = (eFovId)idx++;
-                        if (string.IsNullOrEmpty(fr.FovName) || fr.FovName.Contains("Fov"))
+                        fovRecipe.FovId = (eFovId)idx++;
+                        if (string.IsNullOrEmpty(fovRecipe.FovName) || fovRecipe.FovName.Contains("Fov"))
                         {
-                            fr.FovName = fr.FovId.ToString();
+                            fovRecipe.FovName = fovRecipe.FovId.ToString();
                         }
                     }
                 }
@@ -118,14 +118,14 @@ namespace VisionCommon
                 else if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove)
                 {
                     int idx = 0;
-                    foreach (AlignRecipe fr in collection)
+                    foreach (AlignRecipe alignRecipe in collection)
                     {
                         if (idx == 5) break;
 
-                        fr.AlignId = (eAlignId)idx++;
-                        if (string.IsNullOrEmpty(fr.AlignName) || fr.AlignName.Contains("Align"))
+                        alignRecipe.AlignId = (eAlignId)idx++;
+                        if (string.IsNullOrEmpty(alignRecipe.AlignName) || alignRecipe.AlignName.Contains("Align"))
                         {
-                            fr.AlignName = fr.AlignId.ToString();
+                            alignRecipe.AlignName = alignRecipe.AlignId.ToString();
                         }
                     }
                 }

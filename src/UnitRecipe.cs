@@ -33,7 +33,7 @@ namespace VisionCommon
             // they were without an error.
             try
             {
-                ObservableCollection<SubSysRecipe> obsevableCollection = sender as ObservableCollection<SubSysRecipe>;
+                ObservableCollection<SubSysRecipe> subSysRecipes = sender as ObservableCollection<SubSysRecipe>;
 
                 if (e.Action == NotifyCollectionChangedAction.Add)
                 {
@@ -42,12 +42,12 @@ namespace VisionCommon
                     // renumber the items that follow it.
                     SubSysRecipe subSysRecipe = e.NewItems[0] as SubSysRecipe;
 
-                    if (obsevableCollection == null || obsevableCollection.Count == 0)
+                    if (subSysRecipes == null || subSysRecipes.Count == 0)
                         return;
 
                     // For example, adding to a collection that then holds three items gives the
                     // new item id 2.
-                    subSysRecipe.SubSysId = (eSubSysId)(obsevableCollection.Count - 1);
+                    subSysRecipe.SubSysId = (eSubSysId)(subSysRecipes.Count - 1);
                     if (string.IsNullOrEmpty(subSysRecipe.SubSysName))
                         subSysRecipe.SubSysName = subSysRecipe.SubSysId.ToString();
                 }
@@ -57,11 +57,11 @@ namespace VisionCommon
                     // empty or still contain "SubSys" are replaced with the id's name, while names
                     // typed by a user are kept.
                     int index = 0;
-                    foreach (SubSysRecipe subSysRecipe in obsevableCollection)
+                    foreach (SubSysRecipe subSysRecipe in subSysRecipes)
                     {
                         // At most 20 items are renumbered. Any item beyond the twentieth keeps its
                         // old id.
-                        if (index == 20) break; 
+                        if (index == (int)eSubSysId.Max) break;
                         subSysRecipe.SubSysId = (eSubSysId)(index++);
                         if (string.IsNullOrEmpty(subSysRecipe.SubSysName) || subSysRecipe.SubSysName.Contains("SubSys"))
                             subSysRecipe.SubSysName = subSysRecipe.SubSysId.ToString();

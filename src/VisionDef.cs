@@ -43,7 +43,7 @@ namespace VisionCommon
         {
             try
             {
-                var array = sender as ObservableCollection<UnitRecipe>;
+                var unitRecipes = sender as ObservableCollection<UnitRecipe>;
 
                 if (e.Action == NotifyCollectionChangedAction.Add)
                 {
@@ -51,12 +51,12 @@ namespace VisionCommon
                     // others unchanged.
                     var newUnitRecipe = e.NewItems[0] as UnitRecipe;
 
-                    if (array == null || array.Count == 0)
+                    if (unitRecipes == null || unitRecipes.Count == 0)
                         return;
 
                     // The new item is already in the collection, so its index is Count - 1: the
                     // third unit added gets id 2.
-                    var newId = array.Count - 1;
+                    var newId = unitRecipes.Count - 1;
                     newUnitRecipe.UnitId = (eUnitId)newId;
 
                     if (String.IsNullOrEmpty(newUnitRecipe.UnitName))
@@ -67,11 +67,11 @@ namespace VisionCommon
                     // After a removal every remaining unit is renumbered from 0 in order, so ids
                     // after the removed unit shift down by one.
                     int i = 0;
-                    foreach (var unitRecipe in array)
+                    foreach (var unitRecipe in unitRecipes)
                     {
                         // Only the first ten units are renumbered; any unit past index 9 keeps its
                         // old id.
-                        if (i == 10)
+                        if (i == (int)eUnitId.Max)
                             break;
 
                         unitRecipe.UnitId = (eUnitId)i++;
@@ -93,7 +93,7 @@ namespace VisionCommon
         {
             // Sorted by id, so the order does not depend on insertion order once ids and positions
             // agree.
-            return UnitRecipes.Select(vu => new UnitInfo(vu.UnitId, vu.UnitName)).OrderBy(vu => vu.UnitId).ToList();
+            return UnitRecipes.Select(unitRecipe => new UnitInfo(unitRecipe.UnitId, unitRecipe.UnitName)).OrderBy(unitInfo => unitInfo.UnitId).ToList();
         }
 
         public UnitInfo GetUnitInfo(eUnitId unitId)
@@ -103,7 +103,7 @@ namespace VisionCommon
 
         public List<eUnitId> GetUnitIds()
         {
-            return UnitRecipes.Select(vu => vu.UnitId).OrderBy(unitId => unitId).ToList();
+            return UnitRecipes.Select(unitRecipe => unitRecipe.UnitId).OrderBy(unitId => unitId).ToList();
         }
 
         public string GetUnitName(eUnitId unitId)
@@ -281,9 +281,9 @@ namespace VisionCommon
                 }
             }
 
-            // GetSubSysInfo returns null for an id at or beyond the subsystem count, so such
-            // entries can appear in this list.
-            return subSysInfos.OrderBy(subSysRecipe => subSysRecipe.SubSysId).ToList();
+            // GetSubSysInfo returns null for an id at or beyond the subsystem count, and such an
+            // entry makes the OrderBy below throw.
+            return subSysInfos.OrderBy(subSysInfo => subSysInfo.SubSysId).ToList();
         }
 
         public List<SubSysInfo> GetSubSysInfos()
@@ -502,7 +502,7 @@ namespace VisionCommon
                 }
             }
 
-            return alignInfos.OrderBy(arignInfo => arignInfo.AlignId).ToList();
+            return alignInfos.OrderBy(alignInfo => alignInfo.AlignId).ToList();
         }
 
         public AlignInfo GetAlignInfo(eUnitId unitId, eSubSysId subSysId, eAlignId alignId)

@@ -21,7 +21,7 @@ namespace VisionCommon
         {
             get
             {
-                var dataPath = Path.Combine(ApplicationExt.DataPath, "_config_vision");
+                var dataPath = Path.Combine(ApplicationExt.DataPath, PatternConstants.DIR_NAME_CONFIG_VISION);
                 if (!Directory.Exists(dataPath))
                     Directory.CreateDirectory(dataPath);
 

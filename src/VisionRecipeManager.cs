@@ -46,8 +46,7 @@ namespace VisionCommon
                 // an empty recipe and get nothing back.
                 if(modelName != null && modelName != string.Empty)
                 { 
-                    VisionModelDef visionModel = VisionEnv.AuroraEnv.ModelManager.ModelItem(modelName, VisionKeys.VisionRecipeKey) as VisionModelDef;
-                    return (VisionDef)visionModel; 
+                    return VisionEnv.AuroraEnv.ModelManager.ModelItem(modelName, VisionKeys.VisionRecipeKey) as VisionModelDef;
                 }
                 else
                 { 
@@ -66,8 +65,7 @@ namespace VisionCommon
                     return new VisionIngredientDef();
             }            
 
-            VisionRecipeDef visionRecipe = VisionEnv.AuroraEnv.RecipeManager[VisionKeys.VisionRecipeKey] as VisionRecipeDef;
-            return (VisionDef)visionRecipe;
+            return VisionEnv.AuroraEnv.RecipeManager[VisionKeys.VisionRecipeKey] as VisionRecipeDef;
         }
 
         /// <summary>
@@ -450,7 +448,7 @@ namespace VisionCommon
             List<eFovId> tmpFovIds = new List<eFovId>();
 
             // Walks each present id and pairs it with the next present ids in sorted order.
-            // Example: ids {Fov1, Fov2, Fov3} yield Fov1_2 and Fov2_3, and Fov1_3 is never formed.
+            // Example: ids {Fov1, Fov2, Fov3} yield Fov1_2, Fov1_3 and Fov2_3.
             for(eFovId iPos = fovIds.Min(); iPos < fovIds.Max(); iPos++)
             {
                 if(fovIds.Contains(iPos))
