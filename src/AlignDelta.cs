@@ -100,7 +100,7 @@ namespace VisionCommon
         public string ToStringUm()
         {
             // Converts mm to um with one decimal, e.g. 0.0125 mm shows as 12.5 um.
-            return string.Format(STRING_FORMAT_UM, MathUtil.ConvertUnitMilliToMicro(Translation.X).ToString("F1") ?? "", MathUtil.ConvertUnitMilliToMicro(Translation.Y).ToString("F1") ?? "", ToStringT());
+            return string.Format(STRING_FORMAT_UM, MathUtil.ConvertUnitMilliToMicro(Translation.X).ToString("F1"), MathUtil.ConvertUnitMilliToMicro(Translation.Y).ToString("F1"), ToStringT());
         }
 
         public object Clone()

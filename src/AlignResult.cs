@@ -38,7 +38,7 @@ namespace VisionCommon
             // Delta is deep-copied, but PatternResults copies only the dictionary: its
             // PatternResult values are shared with the source. FovInfo is not comparable, so the
             // entries are ordered by its unit, subsystem and FOV ids.
-            AlignResult cloneAlignResult = new AlignResult()
+            return new AlignResult()
             {
                 DisplayType = DisplayType,
                 AlignName = AlignName,
@@ -48,8 +48,6 @@ namespace VisionCommon
                 Delta = Delta.Clone() as AlignDelta,
                 PatternResults = PatternResults.OrderBy(item => (item.Key.UnitId, item.Key.SubSysId, item.Key.FovId)).ToDictionary(x => x.Key, x => x.Value),
             };
-
-            return cloneAlignResult;
         }
     }
 }

@@ -29,7 +29,7 @@ namespace VisionCommon
 
         public override string ToString()
         {
-            return string.Format($"{ImagePosition}, {MaterialPosition}, {Angle}");
+            return $"{ImagePosition}, {MaterialPosition}, {Angle}";
         }
 
         /// <summary>

@@ -34,9 +34,9 @@ namespace VisionCommon
                 CamRecipe camRecipe = VisionRecipeManager.GetCamRecipe(fovInfo);
 
                 // 전체 FovInfo 에 대한 버튼 변경
-                foreach (var pair1 in _DicLiveBtns.Values)
+                foreach (var liveBtnsByFov in _DicLiveBtns.Values)
                 {
-                    foreach (FovInfo fovInfoToChange in pair1.Keys)
+                    foreach (FovInfo fovInfoToChange in liveBtnsByFov.Keys)
                     {
                         CamRecipe camRecipeToChange = VisionRecipeManager.GetCamRecipe(fovInfoToChange);
                         // FOVs with no camera recipe, or all of them when the caller's FOV has
@@ -46,7 +46,7 @@ namespace VisionCommon
 
                         if (camRecipe.CamId == camRecipeToChange.CamId)
                         {
-                            LiveBtns liveBtns = pair1[fovInfoToChange];
+                            LiveBtns liveBtns = liveBtnsByFov[fovInfoToChange];
                             liveBtns.BtnLiveStart.Visibility = Visibility.Visible;
                             liveBtns.BtnLiveStop.Visibility = Visibility.Collapsed;
                         }
@@ -77,9 +77,9 @@ namespace VisionCommon
                 CamRecipe camRecipe = VisionRecipeManager.GetCamRecipe(fovInfo);
 
                 // 전체 FovInfo 에 대한 버튼 변경
-                foreach (var pair1 in _DicLiveBtns.Values)
+                foreach (var liveBtnsByFov in _DicLiveBtns.Values)
                 {
-                    foreach (FovInfo fovInfoToChange in pair1.Keys)
+                    foreach (FovInfo fovInfoToChange in liveBtnsByFov.Keys)
                     {
                         CamRecipe camRecipeToChange = VisionRecipeManager.GetCamRecipe(fovInfoToChange);
                         if (camRecipe == null || camRecipeToChange == null)
@@ -87,7 +87,7 @@ namespace VisionCommon
 
                         if (camRecipe.CamId == camRecipeToChange.CamId)
                         {
-                            LiveBtns liveBtns = pair1[fovInfoToChange];
+                            LiveBtns liveBtns = liveBtnsByFov[fovInfoToChange];
                             liveBtns.BtnLiveStart.Visibility = Visibility.Visible;
                             liveBtns.BtnLiveStop.Visibility = Visibility.Collapsed;
                         }

@@ -72,7 +72,7 @@ namespace VisionCommon
         public static DoublePoint ApplyDirection(DoublePoint point, CoordSystem csSource, CoordSystem csTarget)
         {
             CoordSystem modifiedCs = csTarget - csSource;
-            return ApplyDirection(point, modifiedCs.RotationX * (double)(int)csSource.FlipY, modifiedCs.FlipY);
+            return ApplyDirection(point, modifiedCs.RotationX * (int)csSource.FlipY, modifiedCs.FlipY);
         }
 
         public static DoublePoint ApplyDirection(DoublePoint point, Angle rotationX, eFlipY flipY)

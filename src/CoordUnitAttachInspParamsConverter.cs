@@ -21,8 +21,8 @@ namespace VisionCommon
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // A null value throws here. Any item that is not an AttachInspParam makes the foreach
-            // cast throw.
+            // A null value makes the foreach throw, and so does any item that is not an
+            // AttachInspParam.
             IList attachInspParams = (IList)value;
             List<AttachInspParam> shownParams = new List<AttachInspParam>();
 

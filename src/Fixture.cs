@@ -15,7 +15,7 @@ namespace VisionCommon
         {
             // First translates the region centre by the fixture offset, then rotates it about the
             // fixture origin.
-            ImagePoint imgPointFinal = (roi.Center + fixtureResult.Offset) as ImagePoint;
+            ImagePoint translatedCenter = (roi.Center + fixtureResult.Offset) as ImagePoint;
             Angle rotation;
             // The counter-clockwise default rotates by the negated fixture angle; pass false to
             // rotate by the angle as found.
@@ -28,24 +28,23 @@ namespace VisionCommon
                 rotation = fixtureResult.Rotation;
             }
 
-            ImagePoint imgPoint = MathUtil.Rotate(imgPointFinal, rotation, fixtureResult.Origin) as ImagePoint;
+            ImagePoint center = MathUtil.Rotate(translatedCenter, rotation, fixtureResult.Origin) as ImagePoint;
 
-            Angle rot;
+            Angle roiAngle;
             // With zero fixture rotation the region keeps its own angle.
             if (fixtureResult.Rotation.Degree == 0.0)
             {
-                rot = Angle.CreateWithDegree(roi.Angle.Degree);
+                roiAngle = Angle.CreateWithDegree(roi.Angle.Degree);
             }
             else
             {
                 // The region angle always adds the raw fixture rotation, whatever the direction
                 // flag.
-                rot = roi.Angle + fixtureResult.Rotation;
+                roiAngle = roi.Angle + fixtureResult.Rotation;
             }
 
             // Width and height are unchanged; only centre and angle move.
-            ROI roiRes = new ROI(imgPoint, roi.Width, roi.Height, rot, eRoiIdx.Roi0, eColor.Cyan);
-            return roiRes;
+            return new ROI(center, roi.Width, roi.Height, roiAngle, eRoiIdx.Roi0, eColor.Cyan);
         }
 
         [Obsolete]

@@ -42,7 +42,7 @@ namespace VisionCommon
 
         /// <summary>
         /// This solves A*x + B*y + C = 0 for x; it gives infinity or NaN when A is zero, as it is
-        /// for the all-zero line from the default constructor.
+        /// for the all-zero line from LineFinderResult's default constructor.
         /// </summary>
         public double GetX(double y)
         {

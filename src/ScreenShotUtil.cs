@@ -98,7 +98,7 @@ namespace VisionCommon
         /// </summary>
         public static ImageSize GetScreenShotImageSize(Dictionary<FovInfo, Bitmap> overlayImages, eDisplayType displayType)
         {
-            if (overlayImages.Count <= 0 || overlayImages.Count <= 0)
+            if (overlayImages.Count <= 0)
             {
                 return null;
             }

@@ -11,7 +11,7 @@ namespace VisionCommon
     {
         private Logger _Logger;
         string _Subject;
-        private Dictionary<string, DateTime> Stopwatches = new Dictionary<string, DateTime>();
+        private Dictionary<string, DateTime> _StartTimes = new Dictionary<string, DateTime>();
 
         public TactTimeChecker(string subject)
         {
@@ -30,7 +30,7 @@ namespace VisionCommon
             {
                 string key = $"{tactTimeType.ToString()}_{funcName}_{_Subject}";
 
-                Stopwatches[key] = DateTime.Now;
+                _StartTimes[key] = DateTime.Now;
 
                 PrintLog(tactTimeType, funcName, "START");
             }
@@ -49,11 +49,11 @@ namespace VisionCommon
             try
             {
                 string key = $"{tactTimeType.ToString()}_{funcName}_{_Subject}";
-                if (Stopwatches.ContainsKey(key))
+                if (_StartTimes.ContainsKey(key))
                 {
                     // Wall clock time via DateTime.Now, so a clock change during a step skews the
                     // result.
-                    int elapsed = (int)(DateTime.Now - Stopwatches[key]).TotalMilliseconds;
+                    int elapsed = (int)(DateTime.Now - _StartTimes[key]).TotalMilliseconds;
 
                     PrintLog(tactTimeType, funcName, "END", elapsed);
                 }

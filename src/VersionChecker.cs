@@ -50,8 +50,7 @@ namespace VisionCommon
         /// </summary>
         static string GetVersion(string filePath)
         {
-            FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(filePath);
-            return fileVersionInfo.FileVersion;
+            return FileVersionInfo.GetVersionInfo(filePath).FileVersion;
         }
 
         public static string GetMilVersion()
@@ -129,11 +128,11 @@ namespace VisionCommon
         /// </summary>
         static string GetType(string path)
         {
-            bool? wordSize = isMachineType64(path);
+            bool? is64Bit = isMachineType64(path);
 
-            if (wordSize == null)
+            if (is64Bit == null)
                 return "null";
-            else if (wordSize == true)
+            else if (is64Bit == true)
                 return "64bit";
 
             return "32bit";
@@ -142,8 +141,8 @@ namespace VisionCommon
 
         static bool CheckMilVersion()
         {
-            // Expects a dotted version string; a value with no minor part or a non-numeric minor
-            // part throws.
+            // Expects a dotted version string; with major version 10, a value with no minor part or
+            // a non-numeric minor part throws.
             string sVersion = GetVersion(_MilFilePath);
 
             string[] strArrVersion = sVersion.Split('.');

@@ -28,7 +28,7 @@ namespace VisionCommon
             CamRecipe camRecipe = VisionRecipeManager.GetCamRecipe(this._FovInfo);
             // The camera device is looked up once, using the CamId from the recipe; it is null if
             // the device is missing or is not a CameraBase.
-            this._CamDev = ((IDeviceEntry)VisionEnv.AuroraEnv.DeviceManager)[camRecipe.CamId.ToString()] as CameraBase;
+            this._CamDev = VisionEnv.AuroraEnv.DeviceManager[camRecipe.CamId.ToString()] as CameraBase;
 
             this.ImagePaths = new List<string>();
             this.PatternResults = new List<PatternResult>();

@@ -33,8 +33,7 @@ namespace VisionCommon
 
         private static void CreateVisionImageTester(FovInfo fovInfo)
         {
-            var visionImageTesterManager = VisionImageTesterManager.Instance;
-            visionImageTesterManager.SetVisionImageTester(fovInfo, new VisionImageTester(fovInfo));
+            VisionImageTesterManager.Instance.SetVisionImageTester(fovInfo, new VisionImageTester(fovInfo));
         }
 
         #endregion

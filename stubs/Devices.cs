@@ -23,12 +23,7 @@ namespace Aurora.Api
         public string DeviceId { get; set; }
     }
 
-    public interface IDeviceEntry
-    {
-        Device this[string deviceId] { get; }
-    }
-
-    public class DeviceManager : IDeviceEntry
+    public class DeviceManager
     {
         private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
         private readonly Dictionary<string, IDeviceConfig> _configs = new Dictionary<string, IDeviceConfig>();
@@ -41,8 +36,6 @@ namespace Aurora.Api
             if (config != null)
                 _configs[device.DeviceId] = config;
         }
-
-        public void SetDeviceConfig(string deviceId, IDeviceConfig config) => _configs[deviceId] = config;
 
         public IDeviceConfig GetDeviceConfig(string deviceId) =>
             _configs.TryGetValue(deviceId, out var config) ? config : null;
