@@ -60,6 +60,5 @@ namespace Aurora
     public class EquipmentInfo : ISettingItem
     {
         public string EquipmentId { get; set; } = string.Empty;
-        public string EquipmentName { get; set; } = string.Empty;
     }
 }

@@ -10,12 +10,9 @@ namespace Aurora.Api
         private static readonly object _Lock = new object();
 
         public string Tag { get; }
-        public string LogKey { get; }
-
         public Logger(string tag, string logKey = null)
         {
             Tag = tag;
-            LogKey = logKey;
         }
 
         public void D(string msg, string funcName = null) => Write("D", msg, funcName);

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 
 namespace Aurora.Api
 {
-    public class SequenceContext
-    {
-        public string SequenceName { get; set; }
-    }
+    public class SequenceContext { }
 
     public class SequenceActionResult
     {
