@@ -9,8 +9,8 @@ using Aurora.Api.DataType;
 namespace VisionCommon.Tests
 {
     /// <summary>
-    /// The caller's parts for the camera and equipment tests: a camera driver, a display and an
-    /// image-processing environment, each answering from its input.
+    /// The caller's parts for the camera, pattern and sub-sequence tests: a camera driver, a
+    /// display and an image-processing environment, each answering from its input.
     /// </summary>
     public class TestCamera : CameraBase
     {
@@ -22,7 +22,7 @@ namespace VisionCommon.Tests
             CamConfig = camConfig;
         }
 
-        public void Check() => CheckImageBufferRotationChanged();
+        public void CheckRotationChanged() => CheckImageBufferRotationChanged();
         public void SetFlying(object[] images, int idx) { _ProcImages = images; _FlyingIdx = idx; _IsFlyingRunning = images != null; }
 
         public override bool IsConnected() => true;

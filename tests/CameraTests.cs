@@ -100,14 +100,14 @@ namespace VisionCommon.Tests
             var config = new CamConfig();
             var camera = new TestCamera("CAM3", config);
 
-            camera.Check();
+            camera.CheckRotationChanged();
             Assert.Empty(from);
             config.ImageSizeRatioX = 0.5;
-            camera.Check();
-            camera.Check();
+            camera.CheckRotationChanged();
+            camera.CheckRotationChanged();
             Assert.Equal(new[] { "CAM3" }, from);
             config.FlipAndRotation.ImageRotation = eImageRotation.Rotate180;
-            camera.Check();
+            camera.CheckRotationChanged();
             Assert.Equal(2, from.Count);
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Aurora.Api;
 using Aurora.Api.Devices;
 using Xunit;
@@ -15,7 +14,7 @@ namespace VisionCommon.Tests
         {
             var env = TestEnv.Create();
             env.RecipeManager[VisionKeys.VisionRecipeKey] = TestEnv.BuildRecipe(VisionRecipeManager.CreateVisionRecipeDef(), 2);
-            typeof(EquipAdapter).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            StaticState.Set(typeof(EquipAdapter), "instance", null);
 
             var adapter = EquipAdapter.Instance;
 

@@ -15,8 +15,7 @@ namespace VisionCommon.Tests
         [Fact]
         public void NativeLineGeometry()
         {
-            var p = NativePattern.GetIntersectionPoint<StaticPoint>(new LineEquation(1, 0, -3), new LineEquation(0, 1, -4));
-            At(3, 4, p);
+            At(3, 4, NativePattern.GetIntersectionPoint<StaticPoint>(new LineEquation(1, 0, -3), new LineEquation(0, 1, -4)));
             // Two-point lines y = 2x and y = -x + 6 meet at (2, 4).
             At(2, 4, NativePattern.GetIntersectionPoint<ImagePoint>(new LineEquation(0, 0, 1, 2), new LineEquation(0, 6, 6, 0)));
             var parallel = NativePattern.GetIntersectionPoint<ImagePoint>(new LineEquation(1, 0, -3), new LineEquation(1, 0, -4));

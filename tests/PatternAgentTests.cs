@@ -26,7 +26,7 @@ namespace VisionCommon.Tests
 
         static ColorAgent NewAgent() { PatternEnv.Create(); return new ColorAgent(PatternEnv.Fov2); }
 
-        static (double, double) At(PatternResult r) => (r.Results.First().ImagePosition.X, r.Results.First().ImagePosition.Y);
+        static (double, double) FirstPosition(PatternResult r) => (r.Results.First().ImagePosition.X, r.Results.First().ImagePosition.Y);
 
         static string SubDir(int id, int subId) => PatternConstants.GetSubPatternDirPath(Info(id, subId));
 
@@ -37,7 +37,7 @@ namespace VisionCommon.Tests
             var info = Add(agent, 3, 0, Red, 12, 8);
             Assert.Equal(-1000000, agent.Create(Info(3)));
             Assert.Equal(-14000, agent.Save(Info(4)));
-            Assert.True(File.Exists(Path.Combine(SubDir(3, 0), "PatternInfo.json")));
+            Assert.True(File.Exists(Path.Combine(SubDir(3, 0), PatternConstants.FILE_NAME_PATTERN_INFO)));
 
             var loaded = new ColorAgent(PatternEnv.Fov2);
             Assert.Equal(0, loaded.LoadPatterns());
@@ -153,7 +153,7 @@ namespace VisionCommon.Tests
             var display = new TestDisplay();
             var found = agent.Find(main, image, display);
             Assert.Equal((eFoundStatus.FoundOK, 1), (found.Status, found.PatternIndex.PatternSubId));
-            Assert.Equal((12.0, 8.0), At(found));
+            Assert.Equal((12.0, 8.0), FirstPosition(found));
 
             sub1.IsActivated = false;
             Assert.Equal(2, agent.Find(main, image, display).PatternIndex.PatternSubId);
@@ -193,7 +193,7 @@ namespace VisionCommon.Tests
             var display = new TestDisplay();
             var ret = agent.Find(cross, image, display);
             Assert.Equal((eFoundStatus.FoundOK, ePatternType.LineIntersection, 5), (ret.Status, ret.PatternType, ret.PatternIndex.PatternId));
-            Assert.Equal((12.0, 30.0), At(ret));
+            Assert.Equal((12.0, 30.0), FirstPosition(ret));
             var members = (List<PatternResult>)ret.MoreInfo;
             Assert.Equal(members.Sum(r => r.TactTimeInMilliSec), ret.TactTimeInMilliSec, 9);
             Assert.Equal(18.0, agent.Find(width, image, display).MoreInfo);

@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 namespace VisionCommon.Tests
 {
     // The caller's part: a finder that looks for its trained colour in its find ROI of a Bitmap, a
-    // block joining member results, the agent, a display, a camera agent and a calibration.
+    // block joining member results, the agent, a camera agent and a calibration.
     public class ColorTrain : ITrainParam { public int Argb; }
 
     public class StepRun : IRunParam { public int Step = 1; }
@@ -19,7 +19,7 @@ namespace VisionCommon.Tests
         protected readonly PatternInfo _info;
         public ROI Roi = new ROI(10, 10, 20, 20);
         public ColorTrain Trained;
-        public StepRun Run = new StepRun();
+        public StepRun RunParam = new StepRun();
         public bool Disposed;
 
         public ColorFinder(PatternInfo info)
@@ -40,8 +40,8 @@ namespace VisionCommon.Tests
         {
             var watch = Stopwatch.StartNew();
             var ret = GetNotFoundPatternResult();
-            for (int y = System.Math.Max(roi.Top, 0); y < System.Math.Min(roi.Bottom, image.Height) && ret.Status != eFoundStatus.FoundOK; y += Run.Step)
-                for (int x = System.Math.Max(roi.Left, 0); x < System.Math.Min(roi.Right, image.Width); x += Run.Step)
+            for (int y = System.Math.Max(roi.Top, 0); y < System.Math.Min(roi.Bottom, image.Height) && ret.Status != eFoundStatus.FoundOK; y += RunParam.Step)
+                for (int x = System.Math.Max(roi.Left, 0); x < System.Math.Min(roi.Right, image.Width); x += RunParam.Step)
                     if (image.GetPixel(x, y).ToArgb() == Trained.Argb)
                     {
                         ret.Status = eFoundStatus.FoundOK;
@@ -54,8 +54,8 @@ namespace VisionCommon.Tests
 
         public ROI GetFindROI() => Roi;
         public int SetFindROI(ROI findRoi) { Roi = findRoi; return 0; }
-        public IRunParam GetRunParam() => Run;
-        public int SetRunParam(IRunParam runParam) { Run = (StepRun)runParam; return 0; }
+        public IRunParam GetRunParam() => RunParam;
+        public int SetRunParam(IRunParam runParam) { RunParam = (StepRun)runParam; return 0; }
         public PatternResult GetNotFoundPatternResult() => new PatternResult { PatternIndex = _info.PatternIndex.Clone() as PatternIndex, PatternType = _info.PatternType, Results = new List<BaseResult>() };
         public virtual int Save()
         {

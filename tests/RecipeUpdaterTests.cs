@@ -77,7 +77,7 @@ namespace VisionCommon.Tests
             env = TestEnv.Create(eRecipeModelType.AuroraModel);
             string model = SaveOldRecipe(env, "M02", "0.2", true, false);
             RecipeUpdater.Run(eRecipeModelType.AuroraModel);
-            Assert.Equal(0.1, (double)JObject.Parse(File.ReadAllText(model))["Version"]);
+            Assert.Equal(VisionDef.RECIPE_VERSION_CURRENT, (double)JObject.Parse(File.ReadAllText(model))["Version"]);
             Assert.Equal("Stage", (string)Unit(model)["UnitName"]);
         }
 
@@ -112,7 +112,7 @@ namespace VisionCommon.Tests
             Assert.Equal("Left", (string)Unit(v02)["SubSysRecipes"][0]["SubSysName_03"]);
             Assert.Null(Unit(v02)["SubSysRecipes"][0]["SubSysName"]);
 
-            Assert.Equal(0.1, (double)JObject.Parse(File.ReadAllText(v04))["Version"]);
+            Assert.Equal(VisionDef.RECIPE_VERSION_CURRENT, (double)JObject.Parse(File.ReadAllText(v04))["Version"]);
             Assert.Equal("Stage", (string)Unit(v04)["UnitName"]);
             Assert.Equal("Left", (string)Unit(v04)["SubSysRecipes"][0]["SubSysName"]);
         }

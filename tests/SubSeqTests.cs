@@ -52,22 +52,22 @@ namespace VisionCommon.Tests
         [Fact]
         public void LightRetryValuesInStepAndRatioModes()
         {
-            var s = new TestSubSeq();
+            var subSeq = new TestSubSeq();
             var step = new LightRetryParams { LightRetryMode = eLightRetryMode.Step_OneWay, LightRetryStep = 10 };
-            Assert.True(s.IsStepMode(step.LightRetryMode));
-            Assert.Equal(110, s.Step(1, 100, step));
+            Assert.True(subSeq.IsStepMode(step.LightRetryMode));
+            Assert.Equal(110, subSeq.Step(1, 100, step));
             step.LightRetryMode = eLightRetryMode.Step_Swing;
-            Assert.True(s.IsStepMode(step.LightRetryMode));
-            Assert.Equal(90, s.Step(1, 100, step));
-            Assert.Equal(110, s.Step(2, 90, step));
-            Assert.Equal(0, s.Step(3, 10, step));
+            Assert.True(subSeq.IsStepMode(step.LightRetryMode));
+            Assert.Equal(90, subSeq.Step(1, 100, step));
+            Assert.Equal(110, subSeq.Step(2, 90, step));
+            Assert.Equal(0, subSeq.Step(3, 10, step));
 
             var ratio = new LightRetryParams { LightRetryMode = eLightRetryMode.Ratio_OneWay, LightRetryRatio = 10 };
-            Assert.False(s.IsStepMode(ratio.LightRetryMode));
-            Assert.Equal(120, s.Ratio(1, 100, 200, ratio));
+            Assert.False(subSeq.IsStepMode(ratio.LightRetryMode));
+            Assert.Equal(120, subSeq.Ratio(1, 100, 200, ratio));
             ratio.LightRetryMode = eLightRetryMode.Ratio_Swing;
-            Assert.Equal(40, s.Ratio(3, 100, 200, ratio), 9);
-            Assert.Equal(0, s.Ratio(3, 50, 200, ratio));
+            Assert.Equal(40, subSeq.Ratio(3, 100, 200, ratio), 9);
+            Assert.Equal(0, subSeq.Ratio(3, 50, 200, ratio));
         }
 
         [Fact]
