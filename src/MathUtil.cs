@@ -25,8 +25,8 @@ namespace VisionCommon
 
         public static double CalculateDistance(DoublePoint p1, DoublePoint p2)
         {
-            DoublePoint temp = p1 - p2;
-            return Math.Sqrt(Math.Pow(temp.X, 2.0) + Math.Pow(temp.Y, 2.0));
+            DoublePoint delta = p1 - p2;
+            return Math.Sqrt(Math.Pow(delta.X, 2.0) + Math.Pow(delta.Y, 2.0));
         }
 
         public static DoublePoint CalculateCenter(DoublePoint p1, DoublePoint p2)

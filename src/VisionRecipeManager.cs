@@ -445,7 +445,7 @@ namespace VisionCommon
             fovIds.Sort();
 
             List<eFovIdPair> fovIdPairs = new List<eFovIdPair>();
-            List<eFovId> tmpFovIds = new List<eFovId>();
+            List<eFovId> pairFovIds = new List<eFovId>();
 
             // Walks each present id and pairs it with the next present ids in sorted order.
             // Example: ids {Fov1, Fov2, Fov3} yield Fov1_2, Fov1_3 and Fov2_3.
@@ -453,44 +453,44 @@ namespace VisionCommon
             {
                 if(fovIds.Contains(iPos))
                 {
-                    tmpFovIds.Clear();
+                    pairFovIds.Clear();
 
                     for(eFovId jPos = iPos; jPos <= fovIds.Max(); jPos++)
                     {
-                        if(fovIds.Contains(jPos) && !tmpFovIds.Contains(jPos))
+                        if(fovIds.Contains(jPos) && !pairFovIds.Contains(jPos))
                         {
-                            tmpFovIds.Add(jPos);
+                            pairFovIds.Add(jPos);
 
-                            if(tmpFovIds.Count == 2)
+                            if(pairFovIds.Count == 2)
                             {
                                 // After a pair is recorded, the second id is removed so the next
                                 // present id can pair with the first. Fov1_4, Fov2_4 and Fov3_4
                                 // leave the list at two entries, so no further pair forms from
                                 // that start id.
-                                if(tmpFovIds.Contains(eFovId.Fov1) && tmpFovIds.Contains(eFovId.Fov2))
+                                if(pairFovIds.Contains(eFovId.Fov1) && pairFovIds.Contains(eFovId.Fov2))
                                 {
                                     fovIdPairs.Add(eFovIdPair.Fov1_2);
-                                    tmpFovIds.Remove(eFovId.Fov2);
+                                    pairFovIds.Remove(eFovId.Fov2);
                                 }
-                                else if(tmpFovIds.Contains(eFovId.Fov1) && tmpFovIds.Contains(eFovId.Fov3))
+                                else if(pairFovIds.Contains(eFovId.Fov1) && pairFovIds.Contains(eFovId.Fov3))
                                 {
                                     fovIdPairs.Add(eFovIdPair.Fov1_3);
-                                    tmpFovIds.Remove(eFovId.Fov3);
+                                    pairFovIds.Remove(eFovId.Fov3);
                                 }
-                                else if(tmpFovIds.Contains(eFovId.Fov1) && tmpFovIds.Contains(eFovId.Fov4))
+                                else if(pairFovIds.Contains(eFovId.Fov1) && pairFovIds.Contains(eFovId.Fov4))
                                 {
                                     fovIdPairs.Add(eFovIdPair.Fov1_4);
                                 }
-                                else if(tmpFovIds.Contains(eFovId.Fov2) && tmpFovIds.Contains(eFovId.Fov3))
+                                else if(pairFovIds.Contains(eFovId.Fov2) && pairFovIds.Contains(eFovId.Fov3))
                                 {
                                     fovIdPairs.Add(eFovIdPair.Fov2_3);
-                                    tmpFovIds.Remove(eFovId.Fov3);
+                                    pairFovIds.Remove(eFovId.Fov3);
                                 }
-                                else if(tmpFovIds.Contains(eFovId.Fov2) && tmpFovIds.Contains(eFovId.Fov4))
+                                else if(pairFovIds.Contains(eFovId.Fov2) && pairFovIds.Contains(eFovId.Fov4))
                                 {
                                     fovIdPairs.Add(eFovIdPair.Fov2_4);
                                 }
-                                else if(tmpFovIds.Contains(eFovId.Fov3) && tmpFovIds.Contains(eFovId.Fov4))
+                                else if(pairFovIds.Contains(eFovId.Fov3) && pairFovIds.Contains(eFovId.Fov4))
                                 {
                                     fovIdPairs.Add(eFovIdPair.Fov3_4);
                                 }
